@@ -1,5 +1,5 @@
 using System;
-using veldania.med.vbecs.Common.StrRes;
+using renrelio.vbecs.Common.StrRes;
 
 namespace veldania.med.vbecs.Lock
 {

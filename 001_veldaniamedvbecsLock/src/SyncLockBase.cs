@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
-using veldania.med.vbecs.ExceptionManagement;
-using veldania.med.vbecs.Common.StrRes;
+using renrelio.vbecs.ExceptionManagement;
+using renrelio.vbecs.Common.StrRes;
 
 namespace veldania.med.vbecs.Lock
 {

@@ -1,0 +1,20 @@
+using System.Resources;
+
+namespace renrelio.vbecs.Common.StrRes
+{
+    /// <summary>
+    /// System error messages, from the SysErrMsg resource.
+    /// </summary>
+    public class SysErrMsg
+    {
+        private static readonly ResourceManager _resourceManager = SR.CreateResourceManagerInstance("SysErrMsg");
+
+        public static class Common
+        {
+            public static StringResourceItem TimedOutWhileWaitingForGlobalSyncLock()
+            {
+                return SR.GetItem(_resourceManager, "Common_TimedOutWhileWaitingForGlobalSyncLock");
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace vbecs.Examples
+{
+    /// <summary>
+    /// One short example per library; the first argument names it.
+    /// </summary>
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            switch (args.Length > 0 ? args[0] : string.Empty)
+            {
+                case "lock":
+                    return LockExample.Run();
+                default:
+                    Console.Error.WriteLine("usage: vbecs.Examples lock");
+                    return 2;
+            }
+        }
+    }
+}
