@@ -15,6 +15,11 @@ namespace renrelio.vbecs.Common.StrRes
             {
                 return SR.GetItem(_resourceManager, "Common_TimedOutWhileWaitingForGlobalSyncLock");
             }
+
+            public static StringResourceItem InsufficientSecurityPrivileges(string action)
+            {
+                return SR.GetItem(_resourceManager, "Common_InsufficientSecurityPrivileges", action);
+            }
         }
     }
 }
