@@ -21,7 +21,7 @@ namespace renrelio.vbecs.Common.StrRes
         {
             try
             {
-                return new StringResourceItem(string.Format(resourceManager.GetString(name), args));
+                return new StringResourceItem(string.Format(resourceManager.GetString(name), args), resourceManager.BaseName.Substring(resourceManager.BaseName.LastIndexOf('.') + 1));
             }
             catch
             {

@@ -12,6 +12,16 @@ namespace renrelio.vbecs.Common.StrRes
             this._resString = resString;
         }
 
+        public StringResourceItem(string resString, string messageClass) : this(resString)
+        {
+            this.MessageClass = messageClass;
+        }
+
+        /// <summary>
+        /// The message class the text comes from (ConfMsg, SysErrMsg, ...): it tells how the text is shown.
+        /// </summary>
+        public string MessageClass { get; private set; }
+
         /// <summary>
         /// The final, localized message text.
         /// </summary>

@@ -15,6 +15,21 @@ namespace renrelio.vbecs.Common.StrRes
             {
                 return SR.GetItem(_resourceManager, "Common_TimedOutWhileWaitingForGlobalSyncLock");
             }
+
+            public static StringResourceItem DataNotSaved(string what)
+            {
+                return SR.GetItem(_resourceManager, "Common_DataNotSaved", what);
+            }
+
+            public static StringResourceItem DataWasNotSavedBecauseOfRowversionViolation()
+            {
+                return SR.GetItem(_resourceManager, "Common_DataWasNotSavedBecauseOfRowversionViolation");
+            }
+
+            public static StringResourceItem UnknownVbecsUser(string userName, string divisionCode)
+            {
+                return SR.GetItem(_resourceManager, "Common_UnknownVbecsUser", userName, divisionCode);
+            }
         }
     }
 }

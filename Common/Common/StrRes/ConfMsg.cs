@@ -1,0 +1,20 @@
+using System.Resources;
+
+namespace renrelio.vbecs.Common.StrRes
+{
+    /// <summary>
+    /// Confirmation questions (answered Yes or No), from the ConfMsg resource.
+    /// </summary>
+    public class ConfMsg
+    {
+        private static readonly ResourceManager _resourceManager = SR.CreateResourceManagerInstance("ConfMsg");
+
+        public static class Common
+        {
+            public static StringResourceItem OKToSave(string what)
+            {
+                return SR.GetItem(_resourceManager, "Common_OKToSave", what);
+            }
+        }
+    }
+}
