@@ -16,6 +16,21 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "Common_TimedOutWhileWaitingForGlobalSyncLock");
             }
 
+            public static StringResourceItem DataNotSaved(string what)
+            {
+                return SR.GetItem(_resourceManager, "Common_DataNotSaved", what);
+            }
+
+            public static StringResourceItem DataWasNotSavedBecauseOfRowversionViolation()
+            {
+                return SR.GetItem(_resourceManager, "Common_DataWasNotSavedBecauseOfRowversionViolation");
+            }
+
+            public static StringResourceItem UnknownVbecsUser(string userName, string divisionCode)
+            {
+                return SR.GetItem(_resourceManager, "Common_UnknownVbecsUser", userName, divisionCode);
+            }
+
             public static StringResourceItem InsufficientSecurityPrivileges(string action)
             {
                 return SR.GetItem(_resourceManager, "Common_InsufficientSecurityPrivileges", action);
