@@ -13,8 +13,10 @@ namespace vbecs.Examples
             {
                 case "lock":
                     return LockExample.Run();
+                case "crossmatchgrid":
+                    return CrossmatchGridExample.Run();
                 default:
-                    Console.Error.WriteLine("usage: vbecs.Examples lock");
+                    Console.Error.WriteLine("usage: vbecs.Examples lock|crossmatchgrid");
                     return 2;
             }
         }
