@@ -16,14 +16,16 @@ end $$;
 
 create table division (
   divisioncode varchar primary key,
-  divisionname varchar not null
+  divisionname varchar not null,
+  servicetypeindicator boolean not null default true
 );
 
 create table vbecsuser (
   vbecsuserid varchar primary key,
   username varchar not null,
   useremail varchar,
-  divisioncode varchar
+  divisioncode varchar,
+  userroleid int not null default 1
 );
 
 create table patient (
@@ -68,6 +70,7 @@ create table orderedcomponent (
 create table bloodunit (
   bloodunitguid uuid primary key,
   eyereadableunitid varchar not null,
+  aborh varchar,
   divisioncode varchar not null,
   rowversion bytea not null default int8send(nextval('rowversionseq'))
 );
@@ -88,6 +91,7 @@ create table lock (
   lockedrecordguid uuid not null,
   divisioncode varchar not null,
   vbecsuserid varchar,
+  locksessionguid uuid,
   lockcreatetime timestamp not null default now()
 );
 
