@@ -705,7 +705,7 @@ namespace renrelio.vbecs.DAL.HL7AL
 			if (!TestResultLookup.Contains(pendingTest.TestResultText))
 			{
 				errorList.Add(string.Format("Not supported test result ID: {0} on Test: {1} For Blood Test {2}.",
-										pendingTest.TestResultId, pendingTest.OrderableTestName, pendingTest.BloodTestTypeName));
+										pendingTest.TestResultText, pendingTest.OrderableTestName, pendingTest.BloodTestTypeName));
 				return null;
 			}
 			else
@@ -1125,11 +1125,6 @@ namespace renrelio.vbecs.DAL.HL7AL
 			else if (bloodTestPanelName == BloodTestPanelName.T4LE6)
 			{
 				XMInterpISHandling(ref pendingTests, ref validationErrors);
-
-				// For crossmatch, only the first test's ordered test is queued for a task status
-				// update, and this happens before the per-test loop.
-				if (pendingTests[0].OrderedTestGuid != Guid.Empty && pendingTests[0].TaskStatusCode != GetTaskStatusCodeFromEnum(TaskStatus.PendingVerification).ToString())
-					AddUpdateOrderedTestTaskStatus(ref orderTestTaskStatus, pendingTests[0], ref validationErrors);
 			}
 
 			Dictionary< string, DataRow > userRecordLookup = new Dictionary<string, DataRow>();
@@ -1257,6 +1252,11 @@ namespace renrelio.vbecs.DAL.HL7AL
 					AddPendingSpecimenRow(ref pendingTestPaitentSpecimen, (PendingSpecimenTest) test);
 				}
 			}
+
+			// For crossmatch, only the first test's ordered test is queued for a task status
+			// update, after the loop has resolved its tech id to the VBECS user.
+			if (bloodTestPanelName == BloodTestPanelName.T4LE6 && pendingTests[0].OrderedTestGuid != Guid.Empty && pendingTests[0].TaskStatusCode != GetTaskStatusCodeFromEnum(TaskStatus.PendingVerification).ToString())
+				AddUpdateOrderedTestTaskStatus(ref orderTestTaskStatus, pendingTests[0], ref validationErrors);
 
 			if (bloodUnit)
 			{
@@ -1398,7 +1398,7 @@ namespace renrelio.vbecs.DAL.HL7AL
 				try
 				{
 					HL7MailMessage mailMessage = new HL7MailMessage();
-					mailMessage.SendMessage(emailAddress, "Auto_Instrument.HL7.Parser@DNS        ", "Pending Results Controller Error", messageBody, "DNS        ");
+					mailMessage.SendMessage(emailAddress, "Auto_Instrument.HL7.Parser@DNS        ", "Pending Results Controller Error", messageBody, GlobalContext.Instance().AppSettingsReader.GetValue<string>("VBECS_SmtpServer"));
 				}
 				catch
 				{
