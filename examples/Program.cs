@@ -13,6 +13,8 @@ namespace vbecs.Examples
             {
                 case "lock":
                     return LockExample.Run();
+                case "timing":
+                    return TimingExample.Run();
                 default:
                     Console.Error.WriteLine("usage: vbecs.Examples lock");
                     return 2;
