@@ -13,10 +13,12 @@ namespace vbecs.Examples
             {
                 case "lock":
                     return LockExample.Run();
+                case "timing":
+                    return TimingExample.Run();
                 case "crossmatchgrid":
                     return CrossmatchGridExample.Run();
                 default:
-                    Console.Error.WriteLine("usage: vbecs.Examples lock|crossmatchgrid");
+                    Console.Error.WriteLine("usage: vbecs.Examples lock");
                     return 2;
             }
         }
