@@ -50,7 +50,7 @@ namespace renrelio.vbecs.DAL.VistALink.Client
         /// change-request flag is cleared.
         /// </summary>
         protected AccessVerifyContainer CachedAccessVerifyCode;
-        private readonly ILogger _logger = VBECS.Shared.AppServices.LogManager.Instance().LoggerLocator.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
+        private readonly ILogger _logger = global::VBECS.Shared.AppServices.LogManager.Instance().LoggerLocator.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
 
         /// <summary>
         /// Gets the current division code.

@@ -42,7 +42,7 @@ namespace renrelio.vbecs.DAL.VistALink.Client
         /// The logger is keyed to the declaring type, so subclasses that declare their own logger
         /// write under their own type.
         /// </summary>
-        private readonly ILogger _logger = VBECS.Shared.AppServices.LogManager.Instance().LoggerLocator.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
+        private readonly ILogger _logger = global::VBECS.Shared.AppServices.LogManager.Instance().LoggerLocator.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
 
         /// <summary>
         /// Create instance of RPC Broker

@@ -75,7 +75,7 @@ namespace renrelio.vbecs.DAL.VistALink.Client
         public void Stop()
         {
             // Only halts the ticks. The timer object itself stays alive.
-            _pingTimer.Change(Timeout.Infinite, Timeout.Infinite);
+            _pingTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
         }
 
         public void PingMessageReceived(IPingMessage msg)

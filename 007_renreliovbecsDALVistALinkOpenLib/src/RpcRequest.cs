@@ -6,7 +6,7 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
     /// <summary>
     /// Immutable class that encapsulates all the data that can be found within an RPC request
     /// </summary>
-    public class RpcRequest : VBECS.Shared.Contracts.VistALink.IRpcRequest
+    public class RpcRequest : global::VBECS.Shared.Contracts.VistALink.IRpcRequest
     {
         /// <summary>
         /// All four fields are set once in the constructors and never reassigned, which is what
@@ -127,9 +127,9 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
 
             writer.WriteAttributeString(XMLCONSTS_RPCREQUEST_RPCNAME_ATTRIBUTE_NAME, _rpcName);
             writer.WriteAttributeString(XMLCONSTS_RPCREQUEST_VERSION_ATTRIBUTE_NAME, XMLCONSTS_RPCREQUEST_VERSION_ATTRIBUTE_VALUE);
-            // Only whole seconds are written, so a timeout of 1500 ms is sent as "2" and reads
-            // back as 2000 ms.
-            writer.WriteAttributeString(XMLCONSTS_RPCREQUEST_RPC_CLIENT_TIMEOUT_ATTRIBUTE_NAME, _rpcTimeout.ToStringSeconds());
+            // Only whole seconds are written, at least one, so a timeout of 1500 ms is sent as "2"
+            // and reads back as 2000 ms, and 400 ms is sent as "1".
+            writer.WriteAttributeString(XMLCONSTS_RPCREQUEST_RPC_CLIENT_TIMEOUT_ATTRIBUTE_NAME, Math.Max(1, _rpcTimeout.ToInt32Seconds()).ToString());
 
             //We will be forced to obfuscate the security context.
             //The obfuscated value cannot contain any text that

@@ -292,9 +292,9 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             /// <summary>
             ///   Looks up a localized string similar to Object to compare to &quot;{0}&quot; is not an instance of &quot;{1}&quot;..
             /// </summary>
-            public static string VersionNumberObjectToCompareIsOfWrongType(object arg0)
+            public static string VersionNumberObjectToCompareIsOfWrongType(object arg0, object arg1)
             {
-                    return GetFormatString(_resourceManager.GetString("VersionNumberObjectToCompareIsOfWrongType"), arg0);
+                    return GetFormatString(_resourceManager.GetString("VersionNumberObjectToCompareIsOfWrongType"), arg0, arg1);
             }                                                                       
             
             /// <summary>
@@ -302,8 +302,7 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             /// </summary>
             public static string ServerConnectionInfoPortNumberIsOutOfRange(object arg0, object arg1)
             {
-                    // Callers supply both arguments; ServerConnectionInfo passes the lower bound
-                    // and the upper limit for them.
+                    // ServerConnectionInfo passes the rejected port and the lowest port.
                     return GetFormatString(_resourceManager.GetString("ServerConnectionInfoPortNumberIsOutOfRange"), arg0, arg1);
             }                                                                       
             
@@ -576,12 +575,9 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             /// <summary>
             ///   Looks up a localized string similar to The value in the input string &quot;{0}&quot; representing the timeout value in seconds is too large.  It cannot be represented as an integer in milliseconds, since the max number of seconds represented as integral milliseconds is &quot;{1}&quot;..
             /// </summary>
-            public static string TimeoutInputStringSecondsValueIsTooLarge(object arg0)
+            public static string TimeoutInputStringSecondsValueIsTooLarge(object arg0, object arg1)
             {
-                    // Only one argument is passed, while the text shown above has two
-                    // placeholders, so whether a real message comes back depends on the resource
-                    // string actually stored.
-                    return GetFormatString(_resourceManager.GetString("TimeoutInputStringSecondsValueIsTooLarge"), arg0);
+                    return GetFormatString(_resourceManager.GetString("TimeoutInputStringSecondsValueIsTooLarge"), arg0, arg1);
             }                                                                       
             
             /// <summary>

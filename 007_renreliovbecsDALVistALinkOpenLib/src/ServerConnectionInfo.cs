@@ -24,15 +24,15 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
         /// Constructor
         /// </summary>
         /// <param name="ip">IP address of the host. May not be null.</param>
-        /// <param name="portNumber">Port number. May not be a negative value and may not exceed 65535.</param>
+        /// <param name="portNumber">Port number. May not be less than MinPort and may not exceed MaxPort.</param>
         /// <exception cref="ArgumentNullException">If ip is a null reference</exception>
         /// <exception cref="ArgumentOutOfRangeException">If port number is a negative value or is out of
         /// valid lower/upper bounds</exception>
         public ServerConnectionInfo(IPAddress ip, int portNumber)
         {
-            // The port must be within 0 to 65535 inclusive.
+            // The port must be within MinPort to MaxPort inclusive.
             if (ip == null) throw new ArgumentNullException("ip");
-            if ((portNumber < 0) || (portNumber > 65535)) throw new ArgumentOutOfRangeException("portNumber", SR.Exceptions.ServerConnectionInfoPortNumberIsOutOfRange(0, 65535));
+            if ((portNumber < MinPort) || (portNumber > MaxPort)) throw new ArgumentOutOfRangeException("portNumber", SR.Exceptions.ServerConnectionInfoPortNumberIsOutOfRange(portNumber, MinPort));
 
             // Both values are set only here and exposed through read-only properties, which keeps
             // the instance immutable.

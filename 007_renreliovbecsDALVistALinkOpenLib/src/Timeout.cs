@@ -117,7 +117,7 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             }
             catch (OverflowException)
             {
-                errorMessage = SR.Exceptions.TimeoutValueInInputStringIsTooLarge(int.MaxValue);
+                errorMessage = SR.Exceptions.TimeoutValueInInputStringIsTooLarge(testTimeoutInSecondsString);
                 return false;
             }
 
@@ -131,7 +131,7 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             {
                 // The limit shown is int.MaxValue / 1000 = 2147483.647, which Convert.ToInt32
                 // rounds to 2147484.
-                errorMessage = SR.Exceptions.TimeoutInputStringSecondsValueIsTooLarge(
+                errorMessage = SR.Exceptions.TimeoutInputStringSecondsValueIsTooLarge(testTimeoutInSecondsString,
                     Convert.ToInt32(Convert.ToDouble(int.MaxValue)/Convert.ToDouble(MsMultiplier)));
                 return false;
             }

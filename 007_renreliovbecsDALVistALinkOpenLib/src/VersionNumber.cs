@@ -110,7 +110,7 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             if (obj == null) return 0;
 
             if (!(obj is VersionNumber))
-                throw new ArgumentException(SR.Exceptions.VersionNumberObjectToCompareIsOfWrongType(GetType().Name));
+                throw new ArgumentException(SR.Exceptions.VersionNumberObjectToCompareIsOfWrongType(this, GetType().Name));
 
             VersionNumber versionNumberToCompareTo = (VersionNumber) obj;
 

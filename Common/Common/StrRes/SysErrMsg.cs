@@ -16,5 +16,13 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "Common_TimedOutWhileWaitingForGlobalSyncLock");
             }
         }
+
+        public static class UC018
+        {
+            public static StringResourceItem DuzMismatchDetected(object serverDuz, object localDuz)
+            {
+                return SR.GetItem(_resourceManager, "UC018_DuzMismatchDetected", serverDuz, localDuz);
+            }
+        }
     }
 }
