@@ -15,6 +15,8 @@ namespace vbecs.Examples
                     return LockExample.Run();
                 case "timing":
                     return TimingExample.Run();
+                case "vistalink":
+                    return VistALinkExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: vbecs.Examples lock");
                     return 2;

@@ -20,6 +20,7 @@ namespace renrelio.VBECS.Communication.Channels
         private static long _lastId;
 
         private readonly object _sync = new object();
+        private readonly object _closeLock = new object();
         private readonly object _writeLock = new object();
         private readonly IPEndPoint _endPoint;
         private readonly MessagesProtocolEot _protocol;
@@ -130,26 +131,33 @@ namespace renrelio.VBECS.Communication.Channels
             close();
         }
 
+        /// <summary>
+        /// A close already running on another thread (the peer closed) is waited for, so that a local
+        /// Disconnect returns only after Disconnected has been raised.
+        /// </summary>
         private void close()
         {
-            lock (_sync)
+            lock (_closeLock)
             {
-                if (CommunicationStatus != CommunicationStatus.Connected)
-                    return;
-                CommunicationStatus = CommunicationStatus.Disconnected;
-            }
+                lock (_sync)
+                {
+                    if (CommunicationStatus != CommunicationStatus.Connected)
+                        return;
+                    CommunicationStatus = CommunicationStatus.Disconnected;
+                }
 
-            _pinger?.Stop();
-            try
-            {
-                _socket.Shutdown(SocketShutdown.Both);
+                _pinger?.Stop();
+                try
+                {
+                    _socket.Shutdown(SocketShutdown.Both);
+                }
+                catch (SocketException)
+                {
+                    // The other end is already gone.
+                }
+                _stream.Dispose();
+                Disconnected?.Invoke(this, EventArgs.Empty);
             }
-            catch (SocketException)
-            {
-                // The other end is already gone.
-            }
-            _stream.Dispose();
-            Disconnected?.Invoke(this, EventArgs.Empty);
         }
     }
 }
