@@ -17,6 +17,8 @@ namespace vbecs.Examples
                     return TimingExample.Run();
                 case "crossmatchgrid":
                     return CrossmatchGridExample.Run();
+                case "vistalink":
+                    return VistALinkExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: vbecs.Examples lock");
                     return 2;

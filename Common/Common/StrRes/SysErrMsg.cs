@@ -36,5 +36,13 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "Common_InsufficientSecurityPrivileges", action);
             }
         }
+
+        public static class UC018
+        {
+            public static StringResourceItem DuzMismatchDetected(object serverDuz, object localDuz)
+            {
+                return SR.GetItem(_resourceManager, "UC018_DuzMismatchDetected", serverDuz, localDuz);
+            }
+        }
     }
 }
