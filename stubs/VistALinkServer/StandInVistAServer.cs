@@ -50,6 +50,7 @@ namespace VistALinkServer
             _heartbeatRateSeconds = heartbeatRateSeconds;
             _maxLogonAttempts = maxLogonAttempts;
             _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
         }
 
         public void Start()
