@@ -39,10 +39,5 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             writer.WriteAttributeString("number", Number);
             writer.WriteEndElement();
         }
-
-        public override string ToString()
-        {
-            return string.Format("{0} ({1})", Name, Number);
-        }
     }
 }

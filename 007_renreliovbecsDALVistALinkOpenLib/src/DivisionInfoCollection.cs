@@ -21,11 +21,6 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             _divisions.Add(division);
         }
 
-        public int Count
-        {
-            get { return _divisions.Count; }
-        }
-
         /// <summary>
         /// The division with this IEN, or null.
         /// </summary>

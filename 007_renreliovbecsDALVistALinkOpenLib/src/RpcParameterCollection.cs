@@ -30,23 +30,6 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             Add(new RpcStringParameter(position, value));
         }
 
-        public int Count
-        {
-            get { return _parameters.Count; }
-        }
-
-        /// <summary>
-        /// The parameter at a position, or null.
-        /// </summary>
-        public RpcParameter this[int position]
-        {
-            get
-            {
-                RpcParameter parameter;
-                return _parameters.TryGetValue(position, out parameter) ? parameter : null;
-            }
-        }
-
         /// <summary>
         /// Reads the parameter elements directly under the Request element.
         /// </summary>

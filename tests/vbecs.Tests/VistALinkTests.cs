@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Threading;
-using System.Xml;
 using renrelio.vbecs.DAL.VistALink.Client;
 using renrelio.vbecs.DAL.VistALink.OpenLibrary;
 using renrelio.vbecs.DAL.VistALink.OpenLibrary.Messages;
@@ -286,7 +285,7 @@ namespace vbecs.Tests
             Assert.Equal("VBECS ECHO", read.RpcName);
             Assert.Equal("VBECS VISTALINK CONTEXT", read.RpcSecurityContext);
             Assert.Equal(1000, read.RpcTimeout.ToInt32Milliseconds());
-            Assert.Equal(new[] { "a<&>\r\nb", "O POS" }, new[] { (string)(RpcStringParameter)read.Parameters[1], (string)(RpcStringParameter)read.Parameters[2] });
+            Assert.Equal(new[] { "a<&>\r\nb", "O POS" }, read.Parameters.Select(p => (string)(RpcStringParameter)p));
             Assert.Throws<XmlParseException>(() => new VistaLinkMessageFactory().Create(xml.Replace("version=\"1.0\"", "version=\"2.0\"")));
         }
 
