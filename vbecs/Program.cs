@@ -6,6 +6,7 @@ using renrelio.vbecs.BOL;
 using renrelio.vbecs.Common;
 using renrelio.vbecs.Common.StrRes;
 using renrelio.vbecs.GUI;
+using VBECS.Shared.Services;
 
 namespace vbecs
 {
@@ -42,6 +43,7 @@ namespace vbecs
             }
             LogonUser.LogonUserName = user.VbecsUserId;
             LogonUser.LogonUserDivisionCode = divisionCode;
+            VistaLinkConnectionContext.Instance().VistaLinkBroker = new RpcBrokerInteractive();
 
             Application.Run(openScreen(args));
             return 0;
