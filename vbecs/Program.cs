@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Windows.Forms;
 using renrelio.vbecs.BOL;
 using renrelio.vbecs.Common;
 using renrelio.vbecs.Common.StrRes;
 using renrelio.vbecs.GUI;
+using VBECS.Shared.AppServices;
 
 namespace vbecs
 {
@@ -19,6 +19,7 @@ namespace vbecs
         /// </summary>
         private static readonly Dictionary<string, Func<string[], Form>> Screens = new Dictionary<string, Func<string[], Form>>
         {
+            { "trw", args => new FrmTransfusionReactionWorkup(new OrderedTest(new Guid(args[1]))) },
         };
 
         [STAThread]
@@ -32,16 +33,21 @@ namespace vbecs
             }
 
             Application.EnableVisualStyles();
+            ILogger logger = LogManager.Instance().LoggerLocator.GetLogger(typeof(Program));
             // The operating-system user logs on to the division of the settings, if that division knows them.
-            string divisionCode = ConfigurationManager.AppSettings["DivisionCode"];
-            VbecsUser user = VbecsUser.GetVbecsUser(Environment.UserName, divisionCode);
+            string divisionCode = GlobalContext.Instance().AppSettingsReader.GetValue<string>("CurrentDivisionCode");
+            renrelio.vbecs.BOL.VbecsUser user = renrelio.vbecs.BOL.VbecsUser.GetVbecsUser(Environment.UserName, divisionCode);
             if (user == null)
             {
+                logger.Warn(string.Format("{0} is not a user of division {1}", Environment.UserName, divisionCode));
                 GuiMessenger.ShowMessageBox(SysErrMsg.Common.UnknownVbecsUser(Environment.UserName, divisionCode));
                 return 1;
             }
             LogonUser.LogonUserName = user.VbecsUserId;
             LogonUser.LogonUserDivisionCode = divisionCode;
+            GlobalContext.Instance().CurrentVbecsUser.UserVistAName = user.UserName;
+            GlobalContext.Instance().CurrentVbecsUser.CurrentDivisionCode = divisionCode;
+            logger.Info(string.Format("{0} logged on to division {1}; opening {2}", user.VbecsUserId, divisionCode, string.Join(" ", args)));
 
             Application.Run(openScreen(args));
             return 0;

@@ -5,6 +5,7 @@ namespace renrelio.vbecs.Common
     /// </summary>
     public enum TaskStatus
     {
-        PendingVerification
+        PendingVerification,
+        Completed
     }
 }

@@ -16,6 +16,8 @@ namespace renrelio.vbecs.Common
             {
                 case TaskStatus.PendingVerification:
                     return 'P';
+                case TaskStatus.Completed:
+                    return 'C';
                 default:
                     throw new ArgumentException(string.Format("No task status code for {0}.", status), "status");
             }

@@ -30,6 +30,11 @@ namespace renrelio.vbecs.Common.StrRes
             {
                 return SR.GetItem(_resourceManager, "Common_UnknownVbecsUser", userName, divisionCode);
             }
+
+            public static StringResourceItem RecordLockedByAnotherUser()
+            {
+                return SR.GetItem(_resourceManager, "Common_RecordLockedByAnotherUser");
+            }
         }
     }
 }

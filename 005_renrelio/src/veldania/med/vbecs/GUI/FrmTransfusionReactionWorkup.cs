@@ -5,17 +5,16 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using veldania.med.vbecs.BOL;
-using veldania.med.vbecs.Common;
-using StrRes = veldania.med.vbecs.Common.StrRes;
-using veldania.med.vbecs.GUI.controls;
+using renrelio.vbecs.BOL;
+using renrelio.vbecs.Common;
+using renrelio.vbecs.GUI.controls;
 
-namespace veldania.med.vbecs.GUI
+namespace renrelio.vbecs.GUI
 {
     /// <summary>
     /// Summary description for FrmTransfusionReactionWorkup.
     /// </summary>
-    public partial class FrmTransfusionReactionWorkup : veldania.med.vbecs.GUI.VbecsBaseForm
+    public partial class FrmTransfusionReactionWorkup : renrelio.vbecs.GUI.VbecsBaseForm
     {
         #region Implicated Units
 
@@ -61,9 +60,9 @@ namespace veldania.med.vbecs.GUI
             {
                 rdoImplicatedUnitsIdentified.Checked = true;
 
-                foreach (veldania.med.vbecs.BOL.BloodUnit implicatedUnit in _implicatedTransfusionRecords)
+                foreach (renrelio.vbecs.BOL.BloodUnit implicatedUnit in _implicatedTransfusionRecords)
                 {
-                    foreach (veldania.med.vbecs.BOL.PatientTransfusion patientTransfusion in _patientTransfusions)
+                    foreach (renrelio.vbecs.BOL.PatientTransfusion patientTransfusion in _patientTransfusions)
                     {
                         if (patientTransfusion.BloodUnitGuid == implicatedUnit.BloodUnitGuid)
                         {
@@ -137,11 +136,11 @@ namespace veldania.med.vbecs.GUI
             // other columns use the default sort.
             if (e.Column == 4)
             {
-                veldania.med.vbecs.GUI.controls.ColumnClickSorter.ColumnClickHandler(sender, e, lvImplicatedUnits.CheckBoxes, veldania.med.vbecs.GUI.controls.ColumnClickSorter.ColumnSortType.StringNumberMix);
+                renrelio.vbecs.GUI.controls.ColumnClickSorter.ColumnClickHandler(sender, e, lvImplicatedUnits.CheckBoxes, renrelio.vbecs.GUI.controls.ColumnClickSorter.ColumnSortType.StringNumberMix);
             }
             else
             {
-                veldania.med.vbecs.GUI.controls.ColumnClickSorter.ColumnClickHandler(sender, e, lvImplicatedUnits.CheckBoxes);
+                renrelio.vbecs.GUI.controls.ColumnClickSorter.ColumnClickHandler(sender, e, lvImplicatedUnits.CheckBoxes);
             }
         }
 
@@ -149,7 +148,7 @@ namespace veldania.med.vbecs.GUI
         {
             if (lvImplicatedUnits.SelectedItems.Count > 0)
             {
-                LoadImplicatedUnit((veldania.med.vbecs.BOL.PatientTransfusion)lvImplicatedUnits.SelectedItems[0].Tag);
+                LoadImplicatedUnit((renrelio.vbecs.BOL.PatientTransfusion)lvImplicatedUnits.SelectedItems[0].Tag);
             }
         }
 
@@ -160,7 +159,7 @@ namespace veldania.med.vbecs.GUI
         /// </summary>
         private void SaveImplicatedUnits(object sender, System.EventArgs e)
         {
-            if (GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.ConfMsg.Common.OKToSave("implicated unit")) != DialogResult.Yes)
+            if (GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.ConfMsg.Common.OKToSave("implicated unit")) != DialogResult.Yes)
             {
                 return;
             }
@@ -175,7 +174,7 @@ namespace veldania.med.vbecs.GUI
                         dataSaved = _patientTransfusionReaction.SaveImplicatedBloodUnits(new ArrayList(), new ArrayList(), null);
                         if (!dataSaved)
                         {
-                            GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("implicated units"));
+                            GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("implicated units"));
                             return;
                         }
                     }
@@ -211,7 +210,7 @@ namespace veldania.med.vbecs.GUI
                                                 {
                                                     implicatedUnitBagNotReturnedComments.Add(comment);
                                                 }
-                                                else if (comment.CommentCategoryCode == "TC")
+                                                else if (comment.CommentCategoryCode == "TC" && transfusionReaction.BagReturnedIndicator)
                                                 {
                                                     implicatedUnitBagNotReturnedComments.Add(comment);
                                                     if (!transfusionReaction.BagClericalChecksOkIndicator)
@@ -241,7 +240,7 @@ namespace veldania.med.vbecs.GUI
                         dataSaved = _patientTransfusionReaction.SaveImplicatedBloodUnits(implicatedTransfusionReactions, implicatedUnitBagNotReturnedComments, clericalCheckExceptions);
                         if (!dataSaved)
                         {
-                            GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("implicated units"));
+                            GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("implicated units"));
                             return;
                         }
                     }
@@ -265,7 +264,7 @@ namespace veldania.med.vbecs.GUI
                 btnUnitsOK.RowVersionException = true;
                 btnSpecimenOK.RowVersionException = true;
                 btnTestsOK.RowVersionException = true;
-                GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation());
+                GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation());
             }
         }
 
@@ -290,7 +289,7 @@ namespace veldania.med.vbecs.GUI
 
             if (tt.Length == 0)
             {
-                tt.Append(veldania.med.vbecs.Common.StrRes.Tooltips.Common.OKToSave().ResString);
+                tt.Append(renrelio.vbecs.Common.StrRes.Tooltips.Common.OKToSave().ResString);
             }
             btnUnitsOK.SetToolTip(tt.ToString());
         }
@@ -345,7 +344,7 @@ namespace veldania.med.vbecs.GUI
 
             if (tt.Length == 0)
             {
-                tt.Append(veldania.med.vbecs.Common.StrRes.Tooltips.Common.OKToSave().ResString);
+                tt.Append(renrelio.vbecs.Common.StrRes.Tooltips.Common.OKToSave().ResString);
             }
             btnAddUnit.SetToolTip(tt.ToString());
         }
@@ -594,7 +593,7 @@ namespace veldania.med.vbecs.GUI
 
         private void SaveSymptoms(object sender, System.EventArgs e)
         {
-            if (GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.ConfMsg.Common.OKToSave("symptom")) != DialogResult.Yes)
+            if (GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.ConfMsg.Common.OKToSave("symptom")) != DialogResult.Yes)
             {
                 return;
             }
@@ -617,7 +616,7 @@ namespace veldania.med.vbecs.GUI
                     dataSaved = _patientTransfusionReaction.SaveSymptoms(symptoms, comment);
                     if (!dataSaved)
                     {
-                        GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("symptoms"));
+                        GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("symptoms"));
                         return;
                     }
 
@@ -639,7 +638,7 @@ namespace veldania.med.vbecs.GUI
                         dataSaved = _patientTransfusionReaction.SaveSerologicTests(new ArrayList(), new ArrayList(), new ArrayList(), _orderedTest, null, _alWorkloadProcessIds);
                         if (!dataSaved)
                         {
-                            GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("TRW task status"));
+                            GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.SysErrMsg.Common.DataNotSaved("TRW task status"));
                             return;
                         }
 
@@ -651,6 +650,7 @@ namespace veldania.med.vbecs.GUI
                         // Invalidation is switched off once this automatic save has completed the
                         // workup.
                         btnInvalidateTRW.EnabledButton = false;
+                        lblCompleteMessage3.Visible = lblCompleteMessage4.Visible = true;
                     }
                     else
                     {
@@ -664,7 +664,7 @@ namespace veldania.med.vbecs.GUI
                 btnUnitsOK.RowVersionException = true;
                 btnSpecimenOK.RowVersionException = true;
                 btnTestsOK.RowVersionException = true;
-                GuiMessenger.ShowMessageBox(veldania.med.vbecs.Common.StrRes.SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation());
+                GuiMessenger.ShowMessageBox(renrelio.vbecs.Common.StrRes.SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation());
             }
         }
 
@@ -690,7 +690,7 @@ namespace veldania.med.vbecs.GUI
 
             if (tt.Length == 0)
             {
-                tt.Append(veldania.med.vbecs.Common.StrRes.Tooltips.Common.OKToSave().ResString);
+                tt.Append(renrelio.vbecs.Common.StrRes.Tooltips.Common.OKToSave().ResString);
             }
             btnSymptomsOK.SetToolTip(tt.ToString());
         }
