@@ -67,11 +67,21 @@ create table orderedcomponent (
   rowversion bytea not null default int8send(nextval('rowversionseq'))
 );
 
+create table producttype (producttypecode varchar primary key, producttypetext varchar not null);
+create table bloodproduct (bloodproductguid uuid primary key, productcode varchar not null, productshortname varchar not null,
+  producttypecode varchar not null references producttype);
+
 create table bloodunit (
   bloodunitguid uuid primary key,
   eyereadableunitid varchar not null,
   aborh varchar,
   divisioncode varchar not null,
+  bloodproductguid uuid references bloodproduct,
+  barcodetype varchar,
+  donationtypecode varchar,
+  unitdivisionid varchar,
+  unitexpirationdate timestamp,
+  localsupplierguid uuid,
   rowversion bytea not null default int8send(nextval('rowversionseq'))
 );
 

@@ -111,9 +111,13 @@ language sql as $$
 $$;
 
 create function getbloodunit(bloodunitguid uuid)
-returns table ("BloodUnitGuid" uuid, "EyeReadableUnitId" varchar, "AboRh" varchar)
+returns table ("BloodUnitGuid" uuid, "EyeReadableUnitId" varchar, "AboRh" varchar, "BarcodeType" varchar, "DonationTypeCode" varchar,
+  "UnitDivisionId" varchar, "UnitExpirationDate" timestamp, "BloodProductGuid" uuid, "ProductTypeText" varchar)
 language sql as $$
-  select b.bloodunitguid, b.eyereadableunitid, b.aborh from bloodunit b where b.bloodunitguid = $1
+  select b.bloodunitguid, b.eyereadableunitid, b.aborh, b.barcodetype, b.donationtypecode, b.unitdivisionid, b.unitexpirationdate,
+    b.bloodproductguid, t.producttypetext
+  from bloodunit b left join bloodproduct p on p.bloodproductguid = b.bloodproductguid left join producttype t on t.producttypecode = p.producttypecode
+  where b.bloodunitguid = $1
 $$;
 
 create function getpatienttransfusionreaction(orderedtestguid uuid)

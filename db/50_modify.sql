@@ -1,7 +1,4 @@
--- Unit modification (BaseModifyMainForm, FrmBloodProductEdit): products, suppliers and what a unit was modified with.
-create table producttype (producttypecode varchar primary key, producttypetext varchar not null);
-create table bloodproduct (bloodproductguid uuid primary key, productcode varchar not null, productshortname varchar not null,
-  producttypecode varchar not null references producttype);
+-- Unit modification (BaseModifyMainForm, FrmBloodProductEdit): suppliers, product activation and targets, and what a unit was modified with.
 create table localsupplier (localsupplierguid uuid primary key, suppliername varchar not null, fdaregistrationnumber varchar not null);
 create table localsupplierbloodproduct (localsupplierguid uuid references localsupplier, bloodproductguid uuid references bloodproduct,
   activeindicator boolean not null, primary key (localsupplierguid, bloodproductguid));

@@ -5,6 +5,10 @@ namespace renrelio.vbecs.Common
     /// </summary>
     public enum ExceptionType
     {
-        TRW_UNIT_CLERICAL_CHECKS_FAILED = 1
+        TRW_UNIT_CLERICAL_CHECKS_FAILED = 1,
+        /// <summary>
+        /// A modified unit's expiration date extended past the calculated target date.
+        /// </summary>
+        Code11 = 11
     }
 }

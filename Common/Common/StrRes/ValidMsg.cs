@@ -21,5 +21,18 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "Locking_PendingSpecimenTestExists", specimenUid);
             }
         }
+
+        public static class UC026
+        {
+            public static StringResourceItem BR21TargetDateRange(string unitId, string productType)
+            {
+                return SR.GetItem(_resourceManager, "UC026_BR21TargetDateRange", unitId, productType);
+            }
+
+            public static StringResourceItem BR28ExpirationDateOutOfRange(string unitId, string productType)
+            {
+                return SR.GetItem(_resourceManager, "UC026_BR28ExpirationDateOutOfRange", unitId, productType);
+            }
+        }
     }
 }
