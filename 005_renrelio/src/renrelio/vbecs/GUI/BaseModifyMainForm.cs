@@ -225,9 +225,8 @@ namespace renrelio.vbecs.GUI
 
             if (BaseTargetUnit.CanUserExtendTargetUnitExpirationDate(ThisUser))
             {
-                // The new date is written before the override dialog opens, and a cancelled dialog
-                // does not restore it. Callers must apply the returned value, not rely on the
-                // unit's field.
+                // The new date is written before the override dialog opens; a cancelled dialog
+                // restores the old one.
                 targetUnit.NewUnit.BloodUnitMedia.UnitExpirationDate = desiredValue;
                 var dialog =
                     new DlgConfirmOverride(targetUnit.NewUnit,
@@ -235,7 +234,7 @@ namespace renrelio.vbecs.GUI
 
                 //Activate safe Security Override and result
                 if (dialog.ShowDialogFromLockedParent(this, false) != DialogResult.OK)
-                    return expirationDate;
+                    return targetUnit.NewUnit.BloodUnitMedia.UnitExpirationDate = expirationDate;
 
                 // Only a confirmed override records an exception report with the user's comment.
                 // Without it, an extension past the calculated target date would carry no trail.
