@@ -15,6 +15,8 @@ namespace vbecs.Examples
                     return LockExample.Run();
                 case "timing":
                     return TimingExample.Run();
+                case "hl7":
+                    return Hl7Example.Run();
                 default:
                     Console.Error.WriteLine("usage: vbecs.Examples lock");
                     return 2;
