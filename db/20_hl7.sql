@@ -117,7 +117,7 @@ insert into bloodtesttypemapping (bloodtestpanelname, bloodtestname, orderablete
   ('ABS', 'SC1', 2, 6, null), ('ABS', 'SC2', 2, 7, null), ('ABS', 'ABSInterp', 2, 8, null),
   ('DAT', 'DATPoly', 3, 9, null), ('DAT', 'DATInterp', 3, 10, null),
   ('AntigenTyping', 'AntiK', 4, 11, null), ('AntigenTyping', 'AntiE', 5, 13, null),
-  ('XMANY', 'AntiD', 6, 3, null),
+  ('XMANY', 'AntiD1', 6, 3, null), ('XMANY', 'AntiD2', 6, 3, null), ('XMANY', 'AntiD', 6, 3, null),
   ('BldUnitAbo1', 'AntiA', null, 1, null), ('BldUnitAbo1', 'AntiB', null, 2, null), ('BldUnitAbo1', 'ABOInterp', null, 4, null),
   ('BldUnitAntiD', 'AntiD', null, 3, null), ('BldUnitAntiD', 'RhInterp', null, 5, null),
   ('Bld2ndAntibody', 'AntiK', null, 11, 12), ('Bld2ndAntibody', 'AntiE', null, 13, 14),
