@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data;
 using System.IO;
 using System.Linq;
 using Npgsql;
+using renrelio.vbecs.DAL;
+using renrelio.vbecs.DAL.HL7AL;
 using vbecs.Examples;
 using Xunit;
 
@@ -173,6 +176,21 @@ namespace vbecs.Tests
 			Assert.Equal(new[] { "15 X true", "16 0 true", "17 C true", "18 I true", "19 I true" }, UnitRows());
 			Assert.Equal(5, Sql("select 1 from pendingbloodunittest where divisioncode = @p0 and orderedtestguid = @p1 and orderedunitguid is not null", _division, test).Count);
 			Assert.Equal(new[] { "P " + _user }, TaskStatuses());
+		}
+
+		[Fact]
+		public void StaleRowVersionRollsBackThePendingTestsToo()
+		{
+			Guid test = Specimen(_division + "S", 1)[0];
+			DataTable pending = PendingResultsController.GetInsertPendingPatientSpecimenTestSprocTable();
+			pending.Rows.Add(test, DBNull.Value, 1, DateTime.Now, _user, "4", "", "", _division, 2, test, _user, 1);
+			DataTable status = PendingResultsController.GetOrderTaskStatusSprocTable();
+			status.Rows.Add(test, new byte[8], "P", _user, 1);
+
+			Assert.ThrowsAny<NpgsqlException>(() => new StoredProcedure().TransactionalGetValue(
+				new System.Collections.ArrayList { "dbo.spHL7InsertPendingSpecimenTest", "dbo.spUpdateOrderedTestTaskStatus" }, new System.Collections.ArrayList { pending, status }));
+			Assert.Empty(SpecimenRows());
+			Assert.Equal(new[] { "- -" }, TaskStatuses());
 		}
 
 		[Theory]
