@@ -19,8 +19,10 @@ namespace vbecs.Examples
                     return CrossmatchGridExample.Run();
                 case "vistalink":
                     return VistALinkExample.Run(args);
+                case "hl7":
+                    return Hl7Example.Run();
                 default:
-                    Console.Error.WriteLine("usage: vbecs.Examples lock");
+                    Console.Error.WriteLine("usage: vbecs.Examples lock|timing|vistalink|hl7");
                     return 2;
             }
         }
