@@ -52,3 +52,8 @@ create function getlocalsupplier(localsupplierguid uuid)
 returns table ("LocalSupplierGuid" uuid, "SupplierName" varchar, "FdaRegistrationNumber" varchar) language sql as $$
   select s.localsupplierguid, s.suppliername, s.fdaregistrationnumber from localsupplier s
   where s.localsupplierguid = getlocalsupplier.localsupplierguid $$;
+
+create function getbloodunitlocalsupplier(bloodunitguid uuid)
+returns table ("LocalSupplierGuid" uuid, "SupplierName" varchar, "FdaRegistrationNumber" varchar) language sql as $$
+  select s.localsupplierguid, s.suppliername, s.fdaregistrationnumber from localsupplier s
+  join bloodunit b on b.localsupplierguid = s.localsupplierguid where b.bloodunitguid = getbloodunitlocalsupplier.bloodunitguid $$;

@@ -17,6 +17,8 @@ namespace vbecs.Examples
                     return TimingExample.Run();
                 case "crossmatchgrid":
                     return CrossmatchGridExample.Run();
+                case "modify":
+                    return ModifyExample.Run(args);
                 case "vistalink":
                     return VistALinkExample.Run(args);
                 case "hl7":

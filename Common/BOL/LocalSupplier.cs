@@ -19,12 +19,24 @@ namespace renrelio.vbecs.BOL
         /// </summary>
         public static LocalSupplier GetLocalSupplier(Guid localSupplierGuid)
         {
-            DataTable table = StoredProcedure.GetDataTable("GetLocalSupplier",
-                new[] { new SqlParameter("@LocalSupplierGuid", SqlDbType.UniqueIdentifier) { Value = localSupplierGuid } });
+            return Load("GetLocalSupplier", new SqlParameter("@LocalSupplierGuid", SqlDbType.UniqueIdentifier) { Value = localSupplierGuid });
+        }
+
+        /// <summary>
+        /// The supplier the unit came from, or null.
+        /// </summary>
+        public static LocalSupplier GetLocalSupplierOfBloodUnit(Guid bloodUnitGuid)
+        {
+            return Load("GetBloodUnitLocalSupplier", new SqlParameter("@BloodUnitGuid", SqlDbType.UniqueIdentifier) { Value = bloodUnitGuid });
+        }
+
+        private static LocalSupplier Load(string storedProcedureName, SqlParameter parameter)
+        {
+            DataTable table = StoredProcedure.GetDataTable(storedProcedureName, new[] { parameter });
             if (table.Rows.Count == 0)
                 return null;
             DataRow row = table.Rows[0];
-            return new LocalSupplier { LocalSupplierGuid = localSupplierGuid, Name = (string)row["SupplierName"], FdaRegistrationNumber = (string)row["FdaRegistrationNumber"] };
+            return new LocalSupplier { LocalSupplierGuid = (Guid)row["LocalSupplierGuid"], Name = (string)row["SupplierName"], FdaRegistrationNumber = (string)row["FdaRegistrationNumber"] };
         }
     }
 }

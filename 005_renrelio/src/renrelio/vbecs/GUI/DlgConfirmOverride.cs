@@ -23,7 +23,7 @@ namespace renrelio.vbecs.GUI
             btnOK = new Button { Location = new Point(276, 212), Text = "&OK", DialogResult = DialogResult.OK, Enabled = false };
             btnCancel = new Button { Location = new Point(357, 212), Text = "&Cancel", DialogResult = DialogResult.Cancel };
             txtComment.TextChanged += (sender, e) => btnOK.Enabled = Comment.Length > 0;
-            vbecsLogo1.Title = "Security Override: unit " + bloodUnit.EyeReadableUnitId;
+            vbecsLogo1.Title = "Override: unit " + bloodUnit.EyeReadableUnitId;
             Text = "VBECS - Confirm Override";
             ClientSize = new Size(444, 248);
             FormBorderStyle = FormBorderStyle.FixedDialog;
