@@ -10,7 +10,7 @@ namespace vbecs.Examples
     /// <summary>
     /// A crossmatch results grid: the IS*, IAT* and CC* columns shade each row by its phase (column 9).
     /// </summary>
-    internal static class CrossmatchGridExample
+    public static class CrossmatchGridExample
     {
         private static readonly string[] Headers = { "Unit ID", "IS*", "IS Interp", "IAT*", "IAT Interp", "CC*", "37C", "Interp", "Comment", "Phase" };
 
