@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Npgsql;
-using renrelio.vbecs.BLL;
 using renrelio.vbecs.BOL;
 using renrelio.vbecs.BOL.Models;
 using renrelio.vbecs.BOL.Models.Modify;
@@ -20,8 +19,7 @@ using Xunit;
 namespace vbecs.Tests
 {
     /// <summary>
-    /// BaseModifyMainForm's helpers through a subclass, on a unit, products and a supplier each test puts in the
-    /// database; dialogs and message boxes are answered by a timer, and their texts are kept.
+    /// BaseModifyMainForm's helpers on rows each test inserts; a timer answers dialogs and keeps their texts.
     /// </summary>
     [Collection("LogonUser")]
     public class ModifyTests : IDisposable
@@ -31,19 +29,7 @@ namespace vbecs.Tests
         private readonly Guid _unit = Guid.NewGuid(), _product = Guid.NewGuid(), _target1 = Guid.NewGuid(), _target2 = Guid.NewGuid(), _supplier = Guid.NewGuid();
         private readonly DateTime _expires = new DateTime(2027, 3, 10);
         private readonly List<string> _messages = new List<string>();
-        private readonly TestForm _form = new TestForm();
-
-        private class TestForm : BaseModifyMainForm
-        {
-            public new void PopulateAntigenListview(ListView l, IList<GetAntigenTypingForConsistencyCheckDao> a) => base.PopulateAntigenListview(l, a);
-            public new void PopulateEquipmentList(ListView l, List<Equipment> e) => base.PopulateEquipmentList(l, e);
-            public new void PopulateSingleSupply(ListView l, Supply s) => base.PopulateSingleSupply(l, s);
-            public new void PopulateSupplies(ListView l, List<Supply> s) => base.PopulateSupplies(l, s);
-            public new void PopulateTargetProductSelection(Control c, TextBox t, BaseTargetUnit u, IEnumerable<GetTargetProductsDao> p) => base.PopulateTargetProductSelection(c, t, u, p);
-            public new bool ActivateBloodProduct(Guid g, LocalSupplier s, bool c) => base.ActivateBloodProduct(g, s, c);
-            public new DateTime AllowedUnitExpirationDate(BaseTargetUnit u, DateTime d) => base.AllowedUnitExpirationDate(u, d);
-            public string Error(Control c) => errError.GetError(c);
-        }
+        private readonly BaseModifyMainForm _form = new BaseModifyMainForm();
 
         public ModifyTests()
         {
@@ -76,21 +62,19 @@ namespace vbecs.Tests
         public void ListViews_ShowPosOnlyFor1_TheEquipmentChecked_AndNoSupplyForAnEmptyLotNumber()
         {
             ListView antigens = new ListView(), equipment = new ListView(), supply = new ListView(), supplies = new ListView();
-            _form.PopulateAntigenListview(antigens, GetAntigenTypingForConsistencyCheckDao.GetAntigenTyping(_unit));
-            _form.PopulateEquipmentList(equipment, Equipment.GetEquipmentForBloodUnit(_unit));
+            Call("PopulateAntigenListview", antigens, GetAntigenTypingForConsistencyCheckDao.GetAntigenTyping(_unit));
+            Call("PopulateEquipmentList", equipment, Equipment.GetEquipmentForBloodUnit(_unit));
             List<Supply> unitSupplies = Supply.GetSuppliesForBloodUnit(_unit).OrderBy(x => x.LotNumber).ToList();
-            _form.PopulateSupplies(supplies, unitSupplies);
+            Call("PopulateSupplies", supplies, unitSupplies);
 
-            Assert.Equal(new[] { "C POS", "E NEG", "K NEG" }, antigens.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text));
-            ListViewItem item = equipment.Items.Cast<ListViewItem>().Single();
-            Assert.True(item.Checked);
-            Assert.Equal(new[] { "", "SN-1", "Cell washer", "Acme", "W1" }, item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text));
-            Assert.Equal(new[] { "LOT-A|Saline|Acme|06/30/2027", "LOT-B|Bag|Acme|01/31/2028" },
-                supplies.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text))));
+            Assert.Equal(new[] { "C|POS", "E|NEG", "K|NEG" }, Rows(antigens));
+            Assert.Equal(new[] { "|SN-1|Cell washer|Acme|W1" }, Rows(equipment));
+            Assert.True(equipment.Items[0].Checked);
+            Assert.Equal(new[] { "LOT-A|Saline|Acme|06/30/2027", "LOT-B|Bag|Acme|01/31/2028" }, Rows(supplies));
 
-            _form.PopulateSingleSupply(supply, unitSupplies[1]);
+            Call("PopulateSingleSupply", supply, unitSupplies[1]);
             Assert.Equal("LOT-B", supply.Items.Cast<ListViewItem>().Single().Text);
-            _form.PopulateSingleSupply(supply, new Supply());
+            Call("PopulateSingleSupply", supply, new Supply());
             Assert.Empty(supply.Items);
         }
 
@@ -102,19 +86,19 @@ namespace vbecs.Tests
             TextBox text = new TextBox(), noTargets = new TextBox();
             Assert.Equal(3, targets.Count);
 
-            _form.PopulateTargetProductSelection(combo, noTargets, TargetUnit(_target2), targets);
+            Call("PopulateTargetProductSelection", combo, noTargets, TargetUnit(_target2), targets);
             Assert.Equal(new[] { "E0400 - WASHED RBC", "E0600 - IRR RBC" }, combo.Items.Cast<object>().Select(x => x.ToString()));
             Assert.Equal(1, combo.SelectedIndex);
-            _form.PopulateTargetProductSelection(combo, noTargets, TargetUnit(Guid.Empty), targets);
+            Call("PopulateTargetProductSelection", combo, noTargets, TargetUnit(Guid.Empty), targets);
             Assert.Equal(-1, combo.SelectedIndex);
 
-            _form.PopulateTargetProductSelection(text, noTargets, TargetUnit(_target2), targets);
+            Call("PopulateTargetProductSelection", text, noTargets, TargetUnit(_target2), targets);
             Assert.Equal("E0400 - WASHED RBC", text.Text);
-            _form.PopulateTargetProductSelection(text, noTargets, TargetUnit(Guid.Empty), targets);
+            Call("PopulateTargetProductSelection", text, noTargets, TargetUnit(Guid.Empty), targets);
             Assert.Equal("", text.Text);
 
-            _form.PopulateTargetProductSelection(combo, noTargets, new BaseTargetUnit(null, null, _expires), targets);
-            Assert.NotEmpty(_form.Error(combo));
+            Call("PopulateTargetProductSelection", combo, noTargets, new BaseTargetUnit(null, null, _expires), targets);
+            Assert.NotEmpty(((ErrorProvider)Field(_form, "errError")).GetError(combo));
         }
 
         [Fact]
@@ -122,7 +106,7 @@ namespace vbecs.Tests
         {
             LogOn("T");
             VistaLinkConnectionContext.Instance().VistaLinkBroker = null;
-            Assert.False(Answering(() => _form.ActivateBloodProduct(_target1, LocalSupplier.GetLocalSupplier(_supplier), false), box => box.DialogResult = DialogResult.OK));
+            Assert.False(Answering(() => (bool)Call("ActivateBloodProduct", _target1, LocalSupplier.GetLocalSupplier(_supplier), false)));
             Assert.Contains("You do not have the security privileges to edit blood product information.", _messages.Single());
         }
 
@@ -133,27 +117,19 @@ namespace vbecs.Tests
             int port = int.Parse(GlobalContext.Instance().AppSettingsReader.GetValue<string>("VistALink_EndPoint").Split(':')[1]);
             VistaLinkConnectionContext.Instance().VistaLinkBroker = new RpcBrokerInteractive();
             LocalSupplier supplier = LocalSupplier.GetLocalSupplier(_supplier);
-            Assert.False(Answering(() => _form.ActivateBloodProduct(_target1, supplier, false), box => box.DialogResult = DialogResult.OK));
+            Assert.False(Answering(() => (bool)Call("ActivateBloodProduct", _target1, supplier, false)));
 
             var server = new StandInVistAServer(port, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "vista-data.xml"), 30, 3);
             server.Start();
             try
             {
                 GlobalContext.Instance().CurrentVbecsUser.CurrentDivisionCode = null;
-                bool activated = Answering(() => _form.ActivateBloodProduct(_target1, supplier, false), box =>
+                bool activated = Answering(() => (bool)Call("ActivateBloodProduct", _target1, supplier, false), box =>
                 {
-                    if (box is DlgVistALinkPrompt)
-                    {
-                        TextBox[] codes = All<TextBox>(box).ToArray();
-                        codes[0].Text = "BBTECH1";
-                        codes[1].Text = "BLOOD1";
-                        Click(box, "&OK");
-                    }
-                    else
-                    {
-                        All<CheckBox>(box).Single().Checked = true;
-                        Click(box, "&OK");
-                    }
+                    TextBox[] codes = All<TextBox>(box).ToArray();
+                    if (box is DlgVistALinkPrompt) { codes[0].Text = "BBTECH1"; codes[1].Text = "BLOOD1"; }
+                    else All<CheckBox>(box).Single().Checked = true;
+                    Click(box, "&OK");
                 });
                 Assert.True(activated);
                 Assert.Contains(_messages, m => m.Contains("Test Blood Center"));
@@ -173,12 +149,12 @@ namespace vbecs.Tests
             BaseTargetUnit target = TargetUnit(_target1);
             target.AddExpirationDateExtensionException(new ExceptionReport(ExceptionType.Code11, "old", "someone"));
             LogOn("S");
-            Assert.Equal(_expires.AddDays(-1), _form.AllowedUnitExpirationDate(target, _expires.AddDays(-1)));
+            Assert.Equal(_expires.AddDays(-1), (DateTime)Call("AllowedUnitExpirationDate", target, _expires.AddDays(-1)));
             Assert.Null(target.ExpirationDateExtensionException);
 
             bool okEnabledWithoutComment = true;
-            Assert.Equal(_expires.AddDays(-1), Answering(() => _form.AllowedUnitExpirationDate(target, _expires.AddDays(2)), box => Click(box, "&Cancel")));
-            Assert.Equal(_expires.AddDays(2), Answering(() => _form.AllowedUnitExpirationDate(target, _expires.AddDays(2)), box =>
+            Assert.Equal(_expires.AddDays(-1), Answering(() => (DateTime)Call("AllowedUnitExpirationDate", target, _expires.AddDays(2)), box => Click(box, "&Cancel")));
+            Assert.Equal(_expires.AddDays(2), Answering(() => (DateTime)Call("AllowedUnitExpirationDate", target, _expires.AddDays(2)), box =>
             {
                 okEnabledWithoutComment = All<Button>(box).First(b => b.Text == "&OK").Enabled;
                 All<TextBox>(box).Single().Text = "Physician approved";
@@ -188,11 +164,11 @@ namespace vbecs.Tests
             Assert.Equal(2, _messages.Count);
             Assert.Contains("is later than the expiration date the modification allows", _messages[1]);
             ExceptionReport exception = target.ExpirationDateExtensionException;
-            Assert.Equal(ExceptionType.Code11, typeof(ExceptionReport).GetField("_exceptionType", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(exception));
-            Assert.Equal("Physician approved", typeof(ExceptionReport).GetField("_comment", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(exception));
+            Assert.Equal(ExceptionType.Code11, Field(exception, "_exceptionType"));
+            Assert.Equal("Physician approved", Field(exception, "_comment"));
 
             LogOn("T");
-            Assert.Equal(_expires.AddDays(2), Answering(() => _form.AllowedUnitExpirationDate(target, _expires.AddDays(5)), box => box.DialogResult = DialogResult.OK));
+            Assert.Equal(_expires.AddDays(2), Answering(() => (DateTime)Call("AllowedUnitExpirationDate", target, _expires.AddDays(5))));
             Assert.Equal(_expires.AddDays(2), target.NewUnit.BloodUnitMedia.UnitExpirationDate);
             Assert.Contains("Only a supervisor may extend it.", _messages[2]);
         }
@@ -203,18 +179,15 @@ namespace vbecs.Tests
             DataTable rows = new DataTable("Crossmatch");
             for (int i = 0; i < 10; i++)
                 rows.Columns.Add("C" + i);
-            rows.Rows.Add("U1", "0", "C", "0", "C", "", "", "C", "", (int)ReactivityPhase.Immediate);
-            rows.Rows.Add("U2", "0", "C", "0", "C", "", "", "C", "", (int)ReactivityPhase.InvitroAntiglobulin);
-            rows.Rows.Add("U3", "0", "C", "0", "C", "", "0", "C", "", (int)ReactivityPhase.CrossMatch);
-            rows.Rows.Add("U4", "0", "C", "2", "C", "", "", "C", "", (int)ReactivityPhase.CrossMatch);
-            rows.Rows.Add("U5", "0", "C", "0", "C", "", "1", "C", "", (int)ReactivityPhase.CrossMatch);
+            // phase (1 IS, 2 IAT, 3 crossmatch), column 3, column 6
+            foreach (string[] f in new[] { "1,0,", "2,0,", "3,0,0", "3,2,", "3,0,1" }.Select(r => r.Split(',')))
+                rows.Rows.Add("U", "0", "C", f[1], "C", "", f[2], "C", "", f[0]);
             using (Form form = Examples.CrossmatchGridExample.CreateForm(rows))
             {
                 form.Show();
                 DataGrid grid = All<DataGrid>(form).Single();
                 CurrencyManager source = (CurrencyManager)form.BindingContext[rows];
-                MethodInfo paint = typeof(DataGridKeyTrapTextBoxColumn).GetMethod("Paint", BindingFlags.NonPublic | BindingFlags.Instance, null,
-                    new[] { typeof(Graphics), typeof(Rectangle), typeof(CurrencyManager), typeof(int), typeof(Brush), typeof(Brush), typeof(bool) }, null);
+                MethodInfo paint = typeof(DataGridKeyTrapTextBoxColumn).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance).First(m => m.Name == "Paint" && m.GetParameters().Length == 7);
                 Func<int, int, string> shade = (column, row) =>
                 {
                     using (Bitmap bitmap = new Bitmap(40, 10))
@@ -222,7 +195,7 @@ namespace vbecs.Tests
                     {
                         paint.Invoke(grid.TableStyles[0].GridColumnStyles[column], new object[] { g, new Rectangle(0, 0, 40, 10), source, row, Brushes.Red, Brushes.Black, false });
                         Color c = bitmap.GetPixel(38, 5);
-                        return c.ToArgb() == Color.White.ToArgb() ? "W" : c.ToArgb() == Color.LightGray.ToArgb() ? "G" : "?";
+                        return c.ToArgb() == Color.White.ToArgb() ? "W" : c.ToArgb() == Color.LightGray.ToArgb() ? "G" : c.Name;
                     }
                 };
                 Assert.Equal(new[] { "GWWWW", "WGWWW", "WGWGG" }, new[] { 1, 3, 5 }.Select(column => string.Concat(Enumerable.Range(0, 5).Select(row => shade(column, row)))));
@@ -241,8 +214,7 @@ namespace vbecs.Tests
             }
         }
 
-        /// <summary>Runs the action while a timer hands each dialog that opens to answer, keeping the dialogs' texts.</summary>
-        private T Answering<T>(Func<T> action, Action<Form> answer)
+        private T Answering<T>(Func<T> action, Action<Form> answer = null)
         {
             Timer answerer = new Timer { Interval = 100 };
             answerer.Tick += (sender, e) =>
@@ -251,7 +223,7 @@ namespace vbecs.Tests
                 {
                     _messages.Add(string.Join("|", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Select(f => f.GetValue(box)).OfType<string>()
                         .Concat(All<Control>(box).Select(c => c.Text))));
-                    answer(box);
+                    (answer ?? (b => b.DialogResult = DialogResult.OK))(box);
                 }
             };
             answerer.Start();
@@ -259,8 +231,17 @@ namespace vbecs.Tests
             finally { answerer.Dispose(); }
         }
 
+        private object Call(string method, params object[] args) =>
+            typeof(BaseModifyMainForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_form, args);
+
         private static IEnumerable<T> All<T>(Control parent) where T : Control =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All<Control>(c))).OfType<T>();
+
+        private static object Field(object o, string name) =>
+            o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        private static IEnumerable<string> Rows(ListView listView) =>
+            listView.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text)));
 
         private static void Click(Form form, string text) => All<Button>(form).First(b => b.Text == text).PerformClick();
 
