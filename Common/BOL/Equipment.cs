@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using System.Linq;
-using renrelio.vbecs.DAL;
 
 namespace renrelio.vbecs.BOL
 {
@@ -19,15 +15,13 @@ namespace renrelio.vbecs.BOL
 
         public static List<Equipment> GetEquipmentForBloodUnit(Guid bloodUnitGuid)
         {
-            DataTable table = StoredProcedure.GetDataTable("GetBloodUnitEquipment",
-                new[] { new SqlParameter("@BloodUnitGuid", SqlDbType.UniqueIdentifier) { Value = bloodUnitGuid } });
-            return table.Rows.Cast<DataRow>().Select(row => new Equipment
+            return ProcedureRows.Get("GetBloodUnitEquipment", "@BloodUnitGuid", bloodUnitGuid, row => new Equipment
             {
                 SerialNumber = (string)row["SerialNumber"],
                 EquipmentName = (string)row["EquipmentName"],
                 ManufacturerName = (string)row["ManufacturerName"],
                 LocalIdentifier = row["LocalIdentifier"] as string
-            }).ToList();
+            });
         }
     }
 }

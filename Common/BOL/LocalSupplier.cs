@@ -1,7 +1,5 @@
 using System;
-using System.Data;
-using System.Data.SqlClient;
-using renrelio.vbecs.DAL;
+using System.Linq;
 
 namespace renrelio.vbecs.BOL
 {
@@ -19,7 +17,7 @@ namespace renrelio.vbecs.BOL
         /// </summary>
         public static LocalSupplier GetLocalSupplier(Guid localSupplierGuid)
         {
-            return Load("GetLocalSupplier", new SqlParameter("@LocalSupplierGuid", SqlDbType.UniqueIdentifier) { Value = localSupplierGuid });
+            return Load("GetLocalSupplier", "@LocalSupplierGuid", localSupplierGuid);
         }
 
         /// <summary>
@@ -27,16 +25,17 @@ namespace renrelio.vbecs.BOL
         /// </summary>
         public static LocalSupplier GetLocalSupplierOfBloodUnit(Guid bloodUnitGuid)
         {
-            return Load("GetBloodUnitLocalSupplier", new SqlParameter("@BloodUnitGuid", SqlDbType.UniqueIdentifier) { Value = bloodUnitGuid });
+            return Load("GetBloodUnitLocalSupplier", "@BloodUnitGuid", bloodUnitGuid);
         }
 
-        private static LocalSupplier Load(string storedProcedureName, SqlParameter parameter)
+        private static LocalSupplier Load(string storedProcedureName, string parameterName, Guid value)
         {
-            DataTable table = StoredProcedure.GetDataTable(storedProcedureName, new[] { parameter });
-            if (table.Rows.Count == 0)
-                return null;
-            DataRow row = table.Rows[0];
-            return new LocalSupplier { LocalSupplierGuid = (Guid)row["LocalSupplierGuid"], Name = (string)row["SupplierName"], FdaRegistrationNumber = (string)row["FdaRegistrationNumber"] };
+            return ProcedureRows.Get(storedProcedureName, parameterName, value, row => new LocalSupplier
+            {
+                LocalSupplierGuid = (Guid)row["LocalSupplierGuid"],
+                Name = (string)row["SupplierName"],
+                FdaRegistrationNumber = (string)row["FdaRegistrationNumber"]
+            }).FirstOrDefault();
         }
     }
 }

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using System.Linq;
-using renrelio.vbecs.DAL;
 
 namespace renrelio.vbecs.BOL
 {
@@ -19,15 +15,13 @@ namespace renrelio.vbecs.BOL
 
         public static List<Supply> GetSuppliesForBloodUnit(Guid bloodUnitGuid)
         {
-            DataTable table = StoredProcedure.GetDataTable("GetBloodUnitSupplies",
-                new[] { new SqlParameter("@BloodUnitGuid", SqlDbType.UniqueIdentifier) { Value = bloodUnitGuid } });
-            return table.Rows.Cast<DataRow>().Select(row => new Supply
+            return ProcedureRows.Get("GetBloodUnitSupplies", "@BloodUnitGuid", bloodUnitGuid, row => new Supply
             {
                 LotNumber = (string)row["LotNumber"],
                 SupplyName = (string)row["SupplyName"],
                 ManufacturerName = (string)row["ManufacturerName"],
                 LotExpirationDate = (DateTime)row["LotExpirationDate"]
-            }).ToList();
+            });
         }
     }
 }

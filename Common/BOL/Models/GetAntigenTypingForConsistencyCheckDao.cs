@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using System.Linq;
-using renrelio.vbecs.DAL;
 
 namespace renrelio.vbecs.BOL.Models
 {
@@ -20,13 +16,11 @@ namespace renrelio.vbecs.BOL.Models
 
         public static List<GetAntigenTypingForConsistencyCheckDao> GetAntigenTyping(Guid bloodUnitGuid)
         {
-            DataTable table = StoredProcedure.GetDataTable("GetAntigenTypingForConsistencyCheck",
-                new[] { new SqlParameter("@BloodUnitGuid", SqlDbType.UniqueIdentifier) { Value = bloodUnitGuid } });
-            return table.Rows.Cast<DataRow>().Select(row => new GetAntigenTypingForConsistencyCheckDao
+            return ProcedureRows.Get("GetAntigenTypingForConsistencyCheck", "@BloodUnitGuid", bloodUnitGuid, row => new GetAntigenTypingForConsistencyCheckDao
             {
                 AntigenTypeName = (string)row["AntigenTypeName"],
                 Positive = (int)row["Positive"]
-            }).ToList();
+            });
         }
     }
 }

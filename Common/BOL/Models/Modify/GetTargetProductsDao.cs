@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using System.Linq;
-using renrelio.vbecs.DAL;
 
 namespace renrelio.vbecs.BOL.Models.Modify
 {
@@ -20,14 +16,12 @@ namespace renrelio.vbecs.BOL.Models.Modify
 
         public static List<GetTargetProductsDao> GetTargetProducts(Guid bloodProductGuid)
         {
-            DataTable table = StoredProcedure.GetDataTable("GetTargetProducts",
-                new[] { new SqlParameter("@BloodProductGuid", SqlDbType.UniqueIdentifier) { Value = bloodProductGuid } });
-            return table.Rows.Cast<DataRow>().Select(row => new GetTargetProductsDao
+            return ProcedureRows.Get("GetTargetProducts", "@BloodProductGuid", bloodProductGuid, row => new GetTargetProductsDao
             {
                 BloodProductGUID = (Guid)row["BloodProductGuid"],
                 ProductCode = (string)row["ProductCode"],
                 ProductShortName = (string)row["ProductShortName"]
-            }).ToList();
+            });
         }
     }
 }
