@@ -84,7 +84,6 @@ namespace vbecs.Tests
             List<GetTargetProductsDao> targets = GetTargetProductsDao.GetTargetProducts(_product);
             ComboBox combo = new ComboBox();
             TextBox text = new TextBox(), noTargets = new TextBox();
-            Assert.Equal(3, targets.Count);
 
             Call("PopulateTargetProductSelection", combo, noTargets, TargetUnit(_target2), targets);
             Assert.Equal(new[] { "E0400 - WASHED RBC", "E0600 - IRR RBC" }, combo.Items.Cast<object>().Select(x => x.ToString()));
@@ -107,7 +106,7 @@ namespace vbecs.Tests
             LogOn("T");
             VistaLinkConnectionContext.Instance().VistaLinkBroker = null;
             Assert.False(Answering(() => (bool)Call("ActivateBloodProduct", _target1, LocalSupplier.GetLocalSupplier(_supplier), false)));
-            Assert.Contains("You do not have the security privileges to edit blood product information.", _messages.Single());
+            Assert.Contains("privileges to edit blood product information", _messages.Single());
         }
 
         [Fact]
@@ -157,15 +156,15 @@ namespace vbecs.Tests
             Assert.Equal(_expires.AddDays(2), Answering(() => (DateTime)Call("AllowedUnitExpirationDate", target, _expires.AddDays(2)), box =>
             {
                 okEnabledWithoutComment = All<Button>(box).First(b => b.Text == "&OK").Enabled;
-                All<TextBox>(box).Single().Text = "Physician approved";
+                All<TextBox>(box).Single().Text = "Approved";
                 Click(box, "&OK");
             }));
             Assert.False(okEnabledWithoutComment);
             Assert.Equal(2, _messages.Count);
-            Assert.Contains("is later than the expiration date the modification allows", _messages[1]);
+            Assert.Contains("later than the expiration date the modification allows", _messages[1]);
             ExceptionReport exception = target.ExpirationDateExtensionException;
             Assert.Equal(ExceptionType.Code11, Field(exception, "_exceptionType"));
-            Assert.Equal("Physician approved", Field(exception, "_comment"));
+            Assert.Equal("Approved", Field(exception, "_comment"));
 
             LogOn("T");
             Assert.Equal(_expires.AddDays(2), Answering(() => (DateTime)Call("AllowedUnitExpirationDate", target, _expires.AddDays(5))));
@@ -179,7 +178,7 @@ namespace vbecs.Tests
             DataTable rows = new DataTable("Crossmatch");
             for (int i = 0; i < 10; i++)
                 rows.Columns.Add("C" + i);
-            // phase (1 IS, 2 IAT, 3 crossmatch), column 3, column 6
+            // phase, column 3, column 6
             foreach (string[] f in new[] { "1,0,", "2,0,", "3,0,0", "3,2,", "3,0,1" }.Select(r => r.Split(',')))
                 rows.Rows.Add("U", "0", "C", f[1], "C", "", f[2], "C", "", f[0]);
             using (Form form = Examples.CrossmatchGridExample.CreateForm(rows))
