@@ -71,6 +71,8 @@ create table bloodunit (
   bloodunitguid uuid primary key,
   eyereadableunitid varchar not null,
   aborh varchar,
+  productcode varchar,
+  unitexpirationdate timestamp,
   divisioncode varchar not null,
   rowversion bytea not null default int8send(nextval('rowversionseq'))
 );

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using renrelio.vbecs.BOL;
 using renrelio.vbecs.Common;
@@ -19,6 +21,7 @@ namespace vbecs
         /// </summary>
         private static readonly Dictionary<string, Func<string[], Form>> Screens = new Dictionary<string, Func<string[], Form>>
         {
+            { "unithistory", OpenUnitHistoryReport },
         };
 
         [STAThread]
@@ -45,6 +48,18 @@ namespace vbecs
 
             Application.Run(openScreen(args));
             return 0;
+        }
+
+        /// <summary>
+        /// unithistory &lt;unit id&gt; [sections…]: the unit's history report with the sections named (IncomingShipment,
+        /// Status, Exception…, as in BloodUnitReport's Include flags), or all of them when none is named.
+        /// </summary>
+        private static Form OpenUnitHistoryReport(string[] args)
+        {
+            BloodUnitReport report = new BloodUnitReport(args[1]);
+            foreach (PropertyInfo include in typeof(BloodUnitReport).GetProperties().Where(p => p.Name.StartsWith("Include")))
+                include.SetValue(report, args.Length == 2 || args.Skip(2).Any(section => include.Name == "Include" + section + "Report"));
+            return new FrmUnitDataReport(report);
         }
     }
 }

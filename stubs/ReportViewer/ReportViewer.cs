@@ -72,6 +72,11 @@ namespace Microsoft.Reporting.WinForms
                 document.PrintPage += (sender, e) => e.HasMorePages = PrintPage(e.Graphics, e.MarginBounds, ref line);
                 if (PrintController == null)
                 {
+                    if (!document.PrinterSettings.IsValid)
+                    {
+                        MessageBox.Show(this, new InvalidPrinterException(document.PrinterSettings).Message, "Print");
+                        return DialogResult.Cancel;
+                    }
                     using (System.Windows.Forms.PrintDialog dialog = new System.Windows.Forms.PrintDialog { Document = document })
                         if (dialog.ShowDialog(this) != DialogResult.OK)
                             return DialogResult.Cancel;

@@ -6,11 +6,11 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
-using veldania.med.vbecs.BOL;
-using veldania.med.vbecs.Common;
-using Resources = veldania.med.vbecs.Common.StrRes.HelpFiles;
+using renrelio.vbecs.BOL;
+using renrelio.vbecs.Common;
+using Resources = renrelio.vbecs.Common.StrRes.HelpFiles;
 
-namespace veldania.med.vbecs.GUI
+namespace renrelio.vbecs.GUI
 {
     /// <summary>
     /// This class is used to display a blood unit history report for a unit identified by the BloodUnitReport object.
@@ -44,7 +44,7 @@ namespace veldania.med.vbecs.GUI
             this.grpImage1 = new System.Windows.Forms.GroupBox();
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
-            this.rvBloodUnitHistoryReport = new veldania.med.vbecs.GUI.controls.VbecsReportViewer();
+            this.rvBloodUnitHistoryReport = new renrelio.vbecs.GUI.controls.VbecsReportViewer();
             ((System.ComponentModel.ISupportInitialize)(this.errError)).BeginInit();
             this.grpImage1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
@@ -130,7 +130,7 @@ namespace veldania.med.vbecs.GUI
             // 
             this.AcceptButton = this.btnPrint;
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-            this.CancelButton = this.btnPrint;
+            this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(642, 473);
             this.Controls.Add(this.rvBloodUnitHistoryReport);
             this.Controls.Add(this.grpImage1);
@@ -217,7 +217,7 @@ namespace veldania.med.vbecs.GUI
             }
 
             // Main report
-            Assembly asm = Assembly.LoadFrom("Reports.dll");
+            Assembly asm = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports.dll"));
             Stream mainReport = asm.GetManifestResourceStream("veldania.med.vbecs.reports.BloodUnitHistoryReport.BloodUnitHistoryReportMain.rdlc");
             Stream incomingShipmentHistory = asm.GetManifestResourceStream("veldania.med.vbecs.reports.BloodUnitHistoryReport.BloodUnitIncomingShipmentHistory.rdlc");
             Stream outgoingShipmentHistory = asm.GetManifestResourceStream("veldania.med.vbecs.reports.BloodUnitHistoryReport.BloodUnitOutgoingShipmentHistory.rdlc");
