@@ -293,8 +293,8 @@ namespace renrelio.vbecs.GUI
             this.lvImplicatedUnits.MultiSelect = false;
             this.lvImplicatedUnits.View = System.Windows.Forms.View.Details;
             this.lvImplicatedUnits.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] { this.colTransfused, this.colEnded, this.colAboRh, this.colLocation, this.colUnitID });
-            this.lvImplicatedUnits.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.lvImplicatedUnits_ReadOnlyItemCheck);
             this.lvImplicatedUnits.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.lvImplicatedUnits_ItemCheck);
+            this.lvImplicatedUnits.ItemChecked += new System.Windows.Forms.ItemCheckedEventHandler(this.lvImplicatedUnits_ItemChecked);
             this.lvImplicatedUnits.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lvImplicatedUnits_ColumnClick);
             this.lvImplicatedUnits.SelectedIndexChanged += new System.EventHandler(this.lvImplicatedUnits_SelectedIndexChanged);
             // 

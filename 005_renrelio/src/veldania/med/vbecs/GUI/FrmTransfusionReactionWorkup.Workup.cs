@@ -33,6 +33,7 @@ namespace renrelio.vbecs.GUI
         private bool _isSymptomCommentRequired;
         private ArrayList _alWorkloadProcessIds = new ArrayList();
         private bool _implicatedUnitsReadOnly;
+        private bool _restoringCheck;
 
         /// <summary>
         /// Opens the workup of the TRW order, each saved step filled in and the next one open for entry.
@@ -177,11 +178,16 @@ namespace renrelio.vbecs.GUI
             btnUnitsOK.Enabled = enable;
         }
 
-        private void lvImplicatedUnits_ReadOnlyItemCheck(object sender, ItemCheckEventArgs e)
+        /// <summary>
+        /// A check mark changed on a saved list is put back.
+        /// </summary>
+        private void lvImplicatedUnits_ItemChecked(object sender, ItemCheckedEventArgs e)
         {
-            if (_implicatedUnitsReadOnly)
+            if (_implicatedUnitsReadOnly && !_restoringCheck)
             {
-                e.NewValue = e.CurrentValue;
+                _restoringCheck = true;
+                e.Item.Checked = !e.Item.Checked;
+                _restoringCheck = false;
             }
         }
 
