@@ -71,6 +71,7 @@ namespace vbecs.Tests
                 Click(form, "btnPrint");
                 Assert.Single(_printer.Pages);
                 Assert.True(_printer.Pages[0].Darkened > 0);
+                Assert.False(form.IsDisposed);
                 Click(form, "btnCancel");
                 Assert.True(form.IsDisposed);
             }
