@@ -15,8 +15,12 @@ namespace vbecs.Examples
                     return LockExample.Run();
                 case "timing":
                     return TimingExample.Run();
+                case "vistalink":
+                    return VistALinkExample.Run(args);
+                case "hl7":
+                    return Hl7Example.Run();
                 default:
-                    Console.Error.WriteLine("usage: vbecs.Examples lock");
+                    Console.Error.WriteLine("usage: vbecs.Examples lock|timing|vistalink|hl7");
                     return 2;
             }
         }
