@@ -37,9 +37,14 @@ namespace renrelio.vbecs.GUI.controls
             ForeColor = Clickable ? SystemColors.ControlText : SystemColors.GrayText;
         }
 
+        /// <summary>
+        /// Sets the tooltip and shows it at once below the button (it is set while the mouse hovers there).
+        /// </summary>
         public void SetToolTip(string text)
         {
-            _toolTip.SetToolTip(this, _rowVersionException ? StrRes.SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation().ResString : text);
+            string toolTip = _rowVersionException ? StrRes.SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation().ResString : text;
+            _toolTip.SetToolTip(this, toolTip);
+            _toolTip.Show(toolTip, this, 0, Height, _toolTip.AutoPopDelay);
         }
 
         protected override void OnClick(EventArgs e)

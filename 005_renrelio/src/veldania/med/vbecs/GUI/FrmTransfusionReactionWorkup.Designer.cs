@@ -371,6 +371,7 @@ namespace renrelio.vbecs.GUI
             this.grpBagReturned.Name = "grpBagReturned";
             this.grpBagReturned.Size = new System.Drawing.Size(376, 170);
             this.grpBagReturned.Text = "Returned bag";
+            this.grpBagReturned.Enabled = false;
             // 
             // lblUnitHemolysis
             // 
@@ -452,6 +453,7 @@ namespace renrelio.vbecs.GUI
             this.grpBagNotReturned.Name = "grpBagNotReturned";
             this.grpBagNotReturned.Size = new System.Drawing.Size(376, 116);
             this.grpBagNotReturned.Text = "Bag not returned";
+            this.grpBagNotReturned.Enabled = false;
             // 
             // lblBagNotReturnedComment
             // 
