@@ -18,6 +18,7 @@ namespace vbecs.Tests
     /// The transfusion reaction workup screen on workups each test puts in the database. Message boxes are
     /// answered (Yes) by a timer while the test's action runs, and their texts are kept.
     /// </summary>
+    [Collection("LogonUser")]
     public class TransfusionReactionWorkupTests : IDisposable
     {
         private const string Connection = "Host=localhost;Username=vbecs;Password=vbecs;Database=vbecs";
