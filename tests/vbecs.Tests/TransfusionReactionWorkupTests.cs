@@ -229,6 +229,23 @@ namespace vbecs.Tests
         }
 
         [Fact]
+        public void ImplicatedUnits_ABagAnsweredNotReturnedKeepsNoClericalCommentOrException()
+        {
+            Guid transfusion = Transfusion("W0009", "2026-12-01 08:00");
+            Workup(PatientTransfusionPartialSaveId.SpecimenSaved);
+            Open();
+            Get<RadioButton>("rdoImplicatedUnitsIdentified").Checked = true;
+            Get<TextBox>("txtUnitID").Text = "W0009";
+            Get<RadioButton>("rdoBloodBagReturned").Checked = true;
+            Get<RadioButton>("rdoBagCheckFail").Checked = true;
+            Get<ComboBox>("cmbBagComment").SelectedIndex = 0;
+            AddUnit("W0009", false, comment: 1);
+            Click("btnUnitsOK");
+            Assert.Equal("TB", Sql("select string_agg(commentcategorycode, ',') from patienttransfusioncomment where patienttransfusionguid = @v0", transfusion));
+            Assert.Equal(0, Count("exceptiontrwunitclericalcheck", "patientguid = @p"));
+        }
+
+        [Fact]
         public void ImplicatedUnits_NoneIdentifiedSavesAnEmptyList()
         {
             Transfusion("W0006", "2026-12-01 08:00");
