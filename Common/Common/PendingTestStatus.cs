@@ -5,7 +5,9 @@ namespace renrelio.vbecs.Common
     /// </summary>
     public enum PendingTestStatus
     {
-        New = 1,
-        PendingVerification = 2
+        New = PendingVerification,
+        PendingVerification = 2,
+        Accepted = 3,
+        Rejected = 4
     }
 }

@@ -16,5 +16,18 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "Common_OKToSave", what);
             }
         }
+
+        public static class UC115
+        {
+            public static StringResourceItem AcceptTest()
+            {
+                return SR.GetItem(_resourceManager, "UC115_AcceptTest");
+            }
+
+            public static StringResourceItem RejectTest()
+            {
+                return SR.GetItem(_resourceManager, "UC115_RejectTest");
+            }
+        }
     }
 }

@@ -74,5 +74,38 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "UC021_IndicateSymptoms");
             }
         }
+
+        public static class Patient
+        {
+            public static StringResourceItem NameToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_NameToolTip");
+            }
+
+            public static StringResourceItem SsnToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_SsnToolTip");
+            }
+
+            public static StringResourceItem DateOfBirthToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_DateOfBirthToolTip");
+            }
+
+            public static StringResourceItem SexToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_SexToolTip");
+            }
+
+            public static StringResourceItem AboRhToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_AboRhToolTip");
+            }
+
+            public static StringResourceItem LocationToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_LocationToolTip");
+            }
+        }
     }
 }

@@ -21,5 +21,28 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "Locking_PendingSpecimenTestExists", specimenUid);
             }
         }
+
+        public static class UC115
+        {
+            public static StringResourceItem ReviewCommentRequired()
+            {
+                return SR.GetItem(_resourceManager, "UC115_ReviewCommentRequired");
+            }
+
+            public static StringResourceItem UnitExpired(string unitId, System.DateTime? expirationDate)
+            {
+                return SR.GetItem(_resourceManager, "UC115_UnitExpired", unitId, expirationDate);
+            }
+
+            public static StringResourceItem UnitAboRhDiscrepancy(string unitId, string interpretation, string labeledAboRh)
+            {
+                return SR.GetItem(_resourceManager, "UC115_UnitAboRhDiscrepancy", unitId, interpretation, labeledAboRh);
+            }
+
+            public static StringResourceItem IncompatibleCrossmatch(string unitId, string specimenUid)
+            {
+                return SR.GetItem(_resourceManager, "UC115_IncompatibleCrossmatch", unitId, specimenUid);
+            }
+        }
     }
 }
