@@ -19,6 +19,8 @@ namespace vbecs
         /// </summary>
         private static readonly Dictionary<string, Func<string[], Form>> Screens = new Dictionary<string, Func<string[], Form>>
         {
+            { "automatedtesting", arguments => WPF.PresentationLayer.UC115.AutomatedTestingScreens.OpenPatientSelection() },
+            { "automatedtestingunits", arguments => WPF.PresentationLayer.UC115.AutomatedTestingScreens.OpenBloodUnitReview() },
         };
 
         [STAThread]

@@ -14,6 +14,7 @@ namespace renrelio.vbecs.BOL
         {
             BloodUnitId = rows[0]["BloodUnitId"] as string ?? "";
             if (rows[0]["BloodUnitGuid"] != DBNull.Value) BloodUnitModel = new BloodUnitModel(rows[0]);
+            TestValidation = Validate(BloodUnitModel);
         }
 
         public string BloodUnitId { get; private set; }

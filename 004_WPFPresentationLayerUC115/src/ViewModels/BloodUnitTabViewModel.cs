@@ -255,8 +255,8 @@ namespace WPF.PresentationLayer.UC115.ViewModels
             if (!string.IsNullOrWhiteSpace(UnitIdSearchText) && !string.IsNullOrWhiteSpace(ProductCodeSearchText))
             {
                 searchResult = PendingBloodUnitFullList.Where(x => x.PendingBloodUnitTestModel.BloodUnitId.IndexOf(UnitIdSearchText, StringComparison.InvariantCultureIgnoreCase) >= 0
-                    && x.PendingBloodUnitTestModel.BloodUnitModel != null
-                    && x.PendingBloodUnitTestModel.BloodUnitModel.ProductCode.IndexOf(ProductCodeSearchText, StringComparison.InvariantCultureIgnoreCase) >= 0);
+                    && x.BloodUnitModel != null
+                    && x.BloodUnitModel.ProductCode.IndexOf(ProductCodeSearchText, StringComparison.InvariantCultureIgnoreCase) >= 0);
             }
             else if (!string.IsNullOrWhiteSpace(UnitIdSearchText))
             {
@@ -264,7 +264,7 @@ namespace WPF.PresentationLayer.UC115.ViewModels
             }
             else if (!string.IsNullOrWhiteSpace(ProductCodeSearchText))
             {
-                searchResult = PendingBloodUnitFullList.Where(x => x.PendingBloodUnitTestModel.BloodUnitModel != null && x.PendingBloodUnitTestModel.BloodUnitModel.ProductCode.IndexOf(ProductCodeSearchText, StringComparison.InvariantCultureIgnoreCase) >= 0);
+                searchResult = PendingBloodUnitFullList.Where(x => x.BloodUnitModel != null && x.BloodUnitModel.ProductCode.IndexOf(ProductCodeSearchText, StringComparison.InvariantCultureIgnoreCase) >= 0);
             }
             else
             {

@@ -358,7 +358,7 @@ namespace WPF.PresentationLayer.UC115.ViewModels
                 }
                 else if (patientIdPattern.IsMatch(searchString))
                 {
-                    patientId = searchString;
+                    patientId = searchString.Replace("-", "");
                 }
                 else if (patientNamePattern.IsMatch(searchString))
                 {

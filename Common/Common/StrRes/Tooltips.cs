@@ -107,5 +107,18 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "Patient_LocationToolTip");
             }
         }
+
+        public static class UC115
+        {
+            public static StringResourceItem SelectTest()
+            {
+                return SR.GetItem(_resourceManager, "UC115_SelectTest");
+            }
+
+            public static StringResourceItem OtherValidationStatusSelected()
+            {
+                return SR.GetItem(_resourceManager, "UC115_OtherValidationStatusSelected");
+            }
+        }
     }
 }

@@ -43,6 +43,11 @@ namespace renrelio.vbecs.Common.StrRes
             {
                 return SR.GetItem(_resourceManager, "UC115_IncompatibleCrossmatch", unitId, specimenUid);
             }
+
+            public static StringResourceItem SpecimenLocked(string specimenUid)
+            {
+                return SR.GetItem(_resourceManager, "UC115_SpecimenLocked", specimenUid);
+            }
         }
     }
 }

@@ -1,0 +1,15 @@
+using renrelio.vbecs.BOL;
+
+namespace WPF.PresentationLayer.UC115.ViewModels
+{
+    /// <summary>
+    /// A pending result row the reviewer can check.
+    /// </summary>
+    public interface ISelectableTestViewModel
+    {
+        bool IsSelected { get; set; }
+        bool IsSelectable { get; set; }
+        string SelectToolTip { get; set; }
+        TestValidationModel TestValidation { get; }
+    }
+}
