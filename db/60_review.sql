@@ -71,10 +71,10 @@ $$;
 create function getpendingspecimentests(patientspecimenguid uuid, pendingteststatusid int)
 returns table ("PendingTestId" int, "RowVersion" bytea, "ResultSetGuid" uuid, "OrderedTestGuid" uuid, "BloodTestTypeId" int,
   "BloodTestTypeName" varchar, "BloodTestPanelName" varchar, "BloodTestName" varchar, "TestResultId" varchar, "TestDate" timestamp,
-  "TestTechId" varchar, "AutoInstrumentName" varchar, "AutoInstrumentComments" varchar, "SpecimenUid" varchar)
+  "SpecimenUid" varchar)
 language sql as $$
   select t.pendingspecimentestid, t.rowversion, t.specimenresultsetguid, t.orderedtestguid, t.bloodtesttypeid, y.bloodtesttypename,
-    m."BloodTestPanelName", m."BloodTestName", t.testresultid, t.testdate, t.testtechid, t.autoinstrumentname, t.autoinstrumentcomments, s.specimenuid
+    m."BloodTestPanelName", m."BloodTestName", t.testresultid, t.testdate, s.specimenuid
   from pendingspecimentest t join patientspecimen s on s.patientspecimenguid = t.patientspecimenguid
   join bloodtesttype y on y.bloodtesttypeid = t.bloodtesttypeid
   left join orderedtest o on o.orderedtestguid = t.orderedtestguid
@@ -88,14 +88,13 @@ $$;
 create function getpendingbloodunittests(divisioncode varchar, pendingteststatusid int, patientspecimenguid uuid)
 returns table ("PendingTestId" int, "RowVersion" bytea, "ResultSetGuid" uuid, "OrderedTestGuid" uuid, "BloodTestTypeId" int,
   "BloodTestTypeName" varchar, "BloodTestPanelName" varchar, "BloodTestName" varchar, "TestResultId" varchar, "TestDate" timestamp,
-  "TestTechId" varchar, "AutoInstrumentName" varchar, "AutoInstrumentComments" varchar, "SpecimenUid" varchar, "BloodUnitId" varchar,
+  "SpecimenUid" varchar, "BloodUnitId" varchar,
   "OrderedUnitGuid" uuid, "BloodUnitGuid" uuid, "BloodUnitStatusGuid" uuid, "EyeReadableUnitId" varchar, "ProductCode" varchar,
   "AboRh" varchar, "UnitExpirationDate" timestamp)
 language sql as $$
   select u.pendingbloodunittestid, u.rowversion, u.unitresultsetguid, u.orderedtestguid, u.bloodtesttypeid, y.bloodtesttypename,
-    m."BloodTestPanelName", m."BloodTestName", u.testresultid, u.testdate, u.testtechid, u.autoinstrumentname, u.autoinstrumentcomments,
-    s.specimenuid, u.bloodunitid, u.orderedunitguid, b."BloodUnitGuid", b."BloodUnitStatusGuid", b."EyeReadableUnitId", b."ProductCode",
-    b."AboRh", b."UnitExpirationDate"
+    m."BloodTestPanelName", m."BloodTestName", u.testresultid, u.testdate, s.specimenuid, u.bloodunitid, u.orderedunitguid,
+    b."BloodUnitGuid", b."BloodUnitStatusGuid", b."EyeReadableUnitId", b."ProductCode", b."AboRh", b."UnitExpirationDate"
   from pendingbloodunittest u join bloodtesttype y on y.bloodtesttypeid = u.bloodtesttypeid
   left join orderedtest o on o.orderedtestguid = u.orderedtestguid
   left join orderedcomponent c on c.orderedcomponentguid = u.orderedcomponentguid

@@ -20,18 +20,12 @@ namespace renrelio.vbecs.BOL
         {
             Rows = rows;
             TestDate = rows[0]["TestDate"] as DateTime?;
-            TestTechId = rows[0]["TestTechId"] as string;
-            AutoInstrumentName = rows[0]["AutoInstrumentName"] as string;
-            AutoInstrumentComments = string.Join(" ", rows.Select(r => r["AutoInstrumentComments"] as string).Where(c => !string.IsNullOrWhiteSpace(c)).Distinct());
             BloodTestPanelName = rows.Select(r => r["BloodTestPanelName"] as string).FirstOrDefault(p => p != null);
             SpecimenUid = rows[0]["SpecimenUid"] as string;
         }
 
         public IList<DataRow> Rows { get; private set; }
         public DateTime? TestDate { get; private set; }
-        public string TestTechId { get; private set; }
-        public string AutoInstrumentName { get; private set; }
-        public string AutoInstrumentComments { get; private set; }
         public string BloodTestPanelName { get; private set; }
         public string SpecimenUid { get; private set; }
         public string ReviewComment { get; set; }
