@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
+using renrelio.vbecs.DAL;
 
 namespace renrelio.vbecs.BOL
 {
@@ -8,6 +10,13 @@ namespace renrelio.vbecs.BOL
     /// </summary>
     public class Patient
     {
+        public Patient(Guid patientGuid)
+        {
+            DataRow row = StoredProcedure.GetDataTable("GetPatient", new[] { new SqlParameter("@PatientGuid", patientGuid) }).Rows[0];
+            PatientGuid = patientGuid;
+            DisplayName = string.Format("{0}, {1}", row["PatientLastName"], row["PatientFirstName"]);
+        }
+
         /// <summary>
         /// From a row with the columns PatientGuid, PatientLastName, PatientFirstName, DisplayPatientId,
         /// DateOfBirth, SexCode and AboRh.
@@ -16,7 +25,7 @@ namespace renrelio.vbecs.BOL
         {
             PatientGuid = (Guid)row["PatientGuid"];
             LastName = row["PatientLastName"] as string ?? "";
-            FirstName = row["PatientFirstName"] as string ?? "";
+            DisplayName = string.Format("{0}, {1}", LastName, row["PatientFirstName"]);
             DisplayPatientID = row["DisplayPatientId"] as string ?? "";
             DateOfBirth = row["DateOfBirth"] as DateTime?;
             SexCode = row["SexCode"] as string;
@@ -25,9 +34,12 @@ namespace renrelio.vbecs.BOL
 
         public Guid PatientGuid { get; private set; }
 
-        public string LastName { get; private set; }
+        /// <summary>
+        /// "Last, First".
+        /// </summary>
+        public string DisplayName { get; private set; }
 
-        public string FirstName { get; private set; }
+        public string LastName { get; private set; }
 
         /// <summary>
         /// The patient id as it is shown, with dashes (123-45-6789).
@@ -42,11 +54,6 @@ namespace renrelio.vbecs.BOL
         /// The ABO/Rh on the patient's record, from earlier testing.
         /// </summary>
         public string AboRh { get; private set; }
-
-        public string DisplayName
-        {
-            get { return LastName + ", " + FirstName; }
-        }
 
         public string GetPatientHistoricABORhForTooltip()
         {

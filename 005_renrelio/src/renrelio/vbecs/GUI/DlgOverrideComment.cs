@@ -1,8 +1,7 @@
 using System.Data;
-using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
-using renrelio.vbecs.DAL;
+using renrelio.vbecs.BOL;
 
 namespace renrelio.vbecs.GUI
 {
@@ -31,8 +30,7 @@ namespace renrelio.vbecs.GUI
             txtComment.BringToFront();
             AcceptButton = btnOK;
             CancelButton = btnCancel;
-            DataTable comments = StoredProcedure.GetDataTable("getcannedcomments", new[] { new SqlParameter("@cannedcommentcategorycode", cannedCommentCategory) });
-            foreach (DataRow row in comments.Rows) cboCannedComment.Items.Add(row["CannedCommentText"]);
+            foreach (DataRow row in CannedComment.GetCannedComments(cannedCommentCategory).Rows) cboCannedComment.Items.Add(row["CannedCommentText"]);
             cboCannedComment.SelectedIndexChanged += (sender, e) => txtComment.Text = (string)cboCannedComment.SelectedItem;
             txtComment.TextChanged += (sender, e) => btnOK.Enabled = Comment.Trim().Length > 0;
         }
