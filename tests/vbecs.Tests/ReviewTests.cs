@@ -70,6 +70,7 @@ namespace vbecs.Tests
             Sql("delete from reviewexception where pendingtestid in (select pendingbloodunittestid from pendingbloodunittest where divisioncode = @p0) and bloodunittest", _division);
             foreach (string table in new[] { "pendingspecimentest", "pendingbloodunittest", "patientspecimen", "orderedtest", "bloodunit", "workloadprocess", "workloadevent" })
                 Sql("delete from " + table + " where divisioncode in (@p0, 'OTHER' || @p0)", _division);
+            Sql("delete from patientlocation where patientguid = any(@p0)", _patients.ToArray());
             Sql("delete from patient where patientguid = any(@p0)", _patients.ToArray());
         }
 
@@ -89,6 +90,9 @@ namespace vbecs.Tests
             Assert.Equal(specimenResult, list[0].PatientSpecimenGuid);
             Assert.Equal("Alpha", list[0].Patient.LastName);
             Assert.Equal("123-45-6789", list[0].Patient.DisplayPatientID);
+            Assert.Null(PatientLocation.GetCurrentPatientLocation(list[1].Patient.PatientGuid));
+            Sql("insert into patientlocation (patientguid, locationname, roombed) values (@p0, '3 West', '12-A')", list[0].Patient.PatientGuid);
+            Assert.Equal("3 West", PatientLocation.GetName(PatientLocation.GetCurrentPatientLocation(list[0].Patient.PatientGuid)));
         }
 
         [Fact]
