@@ -149,3 +149,10 @@ create function getcurrentpatientlocation(patientguid uuid)
 returns table ("LocationName" varchar, "RoomBed" varchar) language sql as $$
   select l.locationname, l.roombed from patientlocation l where l.patientguid = $1
 $$;
+
+-- The ready-made override comments of the review's exceptions (UA: unit ABO/Rh discrepancy, XM: incompatible crossmatch).
+insert into cannedcomment values
+  ('6a2c0f0e-3b1d-4e8a-9c55-2f0d6b1a7a01', 'UA', 'Unit retyped; label confirmed', 1),
+  ('6a2c0f0e-3b1d-4e8a-9c55-2f0d6b1a7a02', 'UA', 'Supplier notified', 2),
+  ('6a2c0f0e-3b1d-4e8a-9c55-2f0d6b1a7b01', 'XM', 'Medical director approved', 1),
+  ('6a2c0f0e-3b1d-4e8a-9c55-2f0d6b1a7b02', 'XM', 'Emergency release', 2);

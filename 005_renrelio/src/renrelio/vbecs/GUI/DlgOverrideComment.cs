@@ -28,6 +28,7 @@ namespace renrelio.vbecs.GUI
             buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
             Controls.AddRange(new Control[] { txtComment, cboCannedComment, lblMessage, buttons });
             txtComment.BringToFront();
+            vbecsLogo1.SendToBack();
             AcceptButton = btnOK;
             CancelButton = btnCancel;
             foreach (DataRow row in CannedComment.GetCannedComments(cannedCommentCategory).Rows) cboCannedComment.Items.Add(row["CannedCommentText"]);
