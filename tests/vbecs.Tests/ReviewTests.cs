@@ -5,6 +5,8 @@ using System.Linq;
 using Npgsql;
 using renrelio.vbecs.BOL;
 using renrelio.vbecs.Common;
+using renrelio.vbecs.GUI;
+using WPF.PresentationLayer.UC115.ViewModels;
 using Xunit;
 
 namespace vbecs.Tests
@@ -167,6 +169,30 @@ namespace vbecs.Tests
 
             PendingSpecimenTest.AcceptTests(_division, tests);
             Assert.Empty(PendingSpecimenTest.GetPatientsWithPendingSpecimenTests(_division, PendingTestStatus.New));
+        }
+
+        [Fact]
+        public void BloodUnitSearchFindsAUnitByTheProductCodeChosenForIt()
+        {
+            Unit("W6", "E0006", "B Pos");
+            Unit("W7", "E0007", "B Pos");
+            UnitResult("W6", null, Guid.NewGuid(), 4, "B");
+            UnitResult("W7", null, Guid.NewGuid(), 4, "B");
+            var items = PendingBloodUnitTest.GetPendingBloodUnitTests(_division, PendingTestStatus.New).Select(x => new BloodUnitItemViewModel(x)).ToList();
+            using (VbecsBaseForm form = new VbecsBaseForm())
+            {
+                BloodUnitTabViewModel tab = new BloodUnitTabViewModel(form, items, null);
+                Assert.False(tab.IsDirty());
+                items[0].BloodUnitModel = BloodUnitModel.GetBloodUnitsByUnitId("W6", _division).Single();
+                Assert.Equal(TestValidationStatus.Valid, items[0].TestValidation.TestValidationStatus);
+
+                tab.ProductCodeSearchText = "e0006";
+                tab.SearchCommand.Execute();
+                Assert.Equal(new[] { "W6" }, tab.PendingBloodUnitList.Select(x => x.PendingBloodUnitTestModel.BloodUnitId));
+                tab.ClearCommand.Execute();
+                Assert.Equal(2, tab.PendingBloodUnitList.Count);
+                Assert.True(tab.IsDirty());
+            }
         }
     }
 }
