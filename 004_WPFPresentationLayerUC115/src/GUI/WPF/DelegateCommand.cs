@@ -4,24 +4,22 @@ using System.Windows.Input;
 namespace renrelio.vbecs.GUI.WPF
 {
     /// <summary>
-    /// A command that runs an action; it can also be run from code without a parameter.
+    /// A command that runs an action; it can also be run from code without a parameter. It can always run.
     /// </summary>
     public class DelegateCommand : ICommand
     {
         private readonly Action _execute;
-        private readonly Func<bool> _canExecute;
 
-        public DelegateCommand(Action execute, Func<bool> canExecute = null)
+        public DelegateCommand(Action execute)
         {
             _execute = execute;
-            _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute()
         {
-            return _canExecute == null || _canExecute();
+            return true;
         }
 
         public void Execute()

@@ -4,7 +4,8 @@ using System.Windows.Input;
 namespace renrelio.vbecs.GUI.WPF
 {
     /// <summary>
-    /// A command that runs an action on its parameter (a row's view model, from the XAML CommandParameter).
+    /// A command that runs an action on its parameter (a row's view model, from the XAML CommandParameter). It can
+    /// always run.
     /// </summary>
     public class DelegateCommand<T> : ICommand
     {
@@ -15,7 +16,7 @@ namespace renrelio.vbecs.GUI.WPF
             _execute = execute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute(object parameter)
         {
