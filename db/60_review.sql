@@ -3,7 +3,6 @@
 
 alter table pendingspecimentest add column if not exists reviewcomment varchar;
 alter table pendingbloodunittest add column if not exists reviewcomment varchar;
-alter table bloodunit add column if not exists productcode varchar, add column if not exists unitexpirationdate timestamp;
 alter table patient add column if not exists displaypatientid varchar, add column if not exists dateofbirth date,
   add column if not exists sexcode varchar, add column if not exists aborh varchar;
 

@@ -3,11 +3,19 @@ using System.Resources;
 namespace renrelio.vbecs.Common.StrRes
 {
     /// <summary>
-    /// Help file topics, from the HelpFiles resource.
+    /// Help file topics of the screens, from the HelpFiles resource.
     /// </summary>
     public class HelpFiles
     {
         private static readonly ResourceManager _resourceManager = SR.CreateResourceManagerInstance("HelpFiles");
+
+        public static class UC085
+        {
+            public static StringResourceItem FrmUnitDataReport()
+            {
+                return SR.GetItem(_resourceManager, "UC085_FrmUnitDataReport");
+            }
+        }
 
         public static class UC115
         {
