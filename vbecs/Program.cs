@@ -23,6 +23,8 @@ namespace vbecs
         {
             { "trw", args => new FrmTransfusionReactionWorkup(new OrderedTest(new Guid(args[1]))) },
             { "unithistory", OpenUnitHistoryReport },
+            { "automatedtesting", args => WPF.PresentationLayer.UC115.AutomatedTestingScreens.OpenPatientSelection() },
+            { "automatedtestingunits", args => WPF.PresentationLayer.UC115.AutomatedTestingScreens.OpenBloodUnitReview() },
         };
 
         [STAThread]
