@@ -75,12 +75,13 @@ create table bloodunit (
   bloodunitguid uuid primary key,
   eyereadableunitid varchar not null,
   aborh varchar,
+  productcode varchar,
+  unitexpirationdate timestamp,
   divisioncode varchar not null,
   bloodproductguid uuid references bloodproduct,
   barcodetype varchar,
   donationtypecode varchar,
   unitdivisionid varchar,
-  unitexpirationdate timestamp,
   localsupplierguid uuid,
   rowversion bytea not null default int8send(nextval('rowversionseq'))
 );

@@ -74,5 +74,51 @@ namespace renrelio.vbecs.Common.StrRes
                 return SR.GetItem(_resourceManager, "UC021_IndicateSymptoms");
             }
         }
+
+        public static class Patient
+        {
+            public static StringResourceItem NameToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_NameToolTip");
+            }
+
+            public static StringResourceItem SsnToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_SsnToolTip");
+            }
+
+            public static StringResourceItem DateOfBirthToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_DateOfBirthToolTip");
+            }
+
+            public static StringResourceItem SexToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_SexToolTip");
+            }
+
+            public static StringResourceItem AboRhToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_AboRhToolTip");
+            }
+
+            public static StringResourceItem LocationToolTip()
+            {
+                return SR.GetItem(_resourceManager, "Patient_LocationToolTip");
+            }
+        }
+
+        public static class UC115
+        {
+            public static StringResourceItem SelectTest()
+            {
+                return SR.GetItem(_resourceManager, "UC115_SelectTest");
+            }
+
+            public static StringResourceItem OtherValidationStatusSelected()
+            {
+                return SR.GetItem(_resourceManager, "UC115_OtherValidationStatusSelected");
+            }
+        }
     }
 }

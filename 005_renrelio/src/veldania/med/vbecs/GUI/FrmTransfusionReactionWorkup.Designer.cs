@@ -293,8 +293,8 @@ namespace renrelio.vbecs.GUI
             this.lvImplicatedUnits.MultiSelect = false;
             this.lvImplicatedUnits.View = System.Windows.Forms.View.Details;
             this.lvImplicatedUnits.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] { this.colTransfused, this.colEnded, this.colAboRh, this.colLocation, this.colUnitID });
-            this.lvImplicatedUnits.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.lvImplicatedUnits_ReadOnlyItemCheck);
             this.lvImplicatedUnits.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.lvImplicatedUnits_ItemCheck);
+            this.lvImplicatedUnits.ItemChecked += new System.Windows.Forms.ItemCheckedEventHandler(this.lvImplicatedUnits_ItemChecked);
             this.lvImplicatedUnits.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lvImplicatedUnits_ColumnClick);
             this.lvImplicatedUnits.SelectedIndexChanged += new System.EventHandler(this.lvImplicatedUnits_SelectedIndexChanged);
             // 
@@ -371,6 +371,7 @@ namespace renrelio.vbecs.GUI
             this.grpBagReturned.Name = "grpBagReturned";
             this.grpBagReturned.Size = new System.Drawing.Size(376, 170);
             this.grpBagReturned.Text = "Returned bag";
+            this.grpBagReturned.Enabled = false;
             // 
             // lblUnitHemolysis
             // 
@@ -452,6 +453,7 @@ namespace renrelio.vbecs.GUI
             this.grpBagNotReturned.Name = "grpBagNotReturned";
             this.grpBagNotReturned.Size = new System.Drawing.Size(376, 116);
             this.grpBagNotReturned.Text = "Bag not returned";
+            this.grpBagNotReturned.Enabled = false;
             // 
             // lblBagNotReturnedComment
             // 
