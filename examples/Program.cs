@@ -24,7 +24,7 @@ namespace vbecs.Examples
                 case "hl7":
                     return Hl7Example.Run();
                 default:
-                    Console.Error.WriteLine("usage: vbecs.Examples lock|timing|vistalink|hl7");
+                    Console.Error.WriteLine("usage: vbecs.Examples lock|timing|vistalink|hl7|crossmatchgrid|modify");
                     return 2;
             }
         }
