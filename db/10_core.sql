@@ -25,7 +25,8 @@ create table vbecsuser (
   username varchar not null,
   useremail varchar,
   divisioncode varchar,
-  userroleid int not null default 1
+  userroleid int not null default 1,
+  userduz varchar
 );
 
 create table patient (

@@ -2,9 +2,9 @@
 
 -- The user with this login id in this division, with the division's service type and the user's role.
 create function getvbecsuser(vbecsuserid varchar, divisioncode varchar)
-returns table ("VbecsUserId" varchar, "UserName" varchar, "DivisionCode" varchar, "ServiceTypeIndicator" boolean, "UserRoleId" int)
+returns table ("VbecsUserId" varchar, "UserName" varchar, "DivisionCode" varchar, "ServiceTypeIndicator" boolean, "UserRoleId" int, "UserDuz" varchar)
 language sql as $$
-  select u.vbecsuserid, u.username, d.divisioncode, d.servicetypeindicator, u.userroleid
+  select u.vbecsuserid, u.username, d.divisioncode, d.servicetypeindicator, u.userroleid, u.userduz
   from vbecsuser u join division d on d.divisioncode = u.divisioncode
   where u.vbecsuserid = $1 and u.divisioncode = $2
 $$;

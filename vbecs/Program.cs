@@ -52,6 +52,7 @@ namespace vbecs
             LogonUser.LogonUserName = user.VbecsUserId;
             LogonUser.LogonUserDivisionCode = divisionCode;
             GlobalContext.Instance().CurrentVbecsUser.UserVistAName = user.UserName;
+            GlobalContext.Instance().CurrentVbecsUser.UserDuz = user.UserDuz;
             GlobalContext.Instance().CurrentVbecsUser.CurrentDivisionCode = divisionCode;
             logger.Info(string.Format("{0} logged on to division {1}; opening {2}", user.VbecsUserId, divisionCode, string.Join(" ", args)));
             VistaLinkConnectionContext.Instance().VistaLinkBroker = new RpcBrokerInteractive();

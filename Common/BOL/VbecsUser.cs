@@ -13,6 +13,7 @@ namespace renrelio.vbecs.BOL
         {
             VbecsUserId = (string)row["VbecsUserId"];
             UserName = (string)row["UserName"];
+            UserDuz = row["UserDuz"] as string;
             CurrentDivisionRole = new DivisionRole(row);
         }
 
@@ -28,6 +29,11 @@ namespace renrelio.vbecs.BOL
         public string VbecsUserId { get; private set; }
 
         public string UserName { get; private set; }
+
+        /// <summary>
+        /// The user's DUZ on the VistA server, which a VistALink logon must give back.
+        /// </summary>
+        public string UserDuz { get; private set; }
 
         public DivisionRole CurrentDivisionRole { get; private set; }
     }
