@@ -512,7 +512,7 @@ namespace renrelio.vbecs.DAL.HL7AL
 			// reports two messages.
 			if (string.IsNullOrEmpty(newTest.TestResultId))
 			{
-				errorList.Add(string.Format("Not supported antigen test result ID: {0} on Test: {1} For Blood Test {2}.", newTest.TestResultId, newTest.OrderableTestName, newTest.BloodTestTypeName));
+				errorList.Add(string.Format("Not supported antigen test result ID: {0} on Test: {1} For Blood Test {2}.", newTest.TestResultText, newTest.OrderableTestName, newTest.BloodTestTypeName));
 				return false;
 			}
 
@@ -541,7 +541,7 @@ namespace renrelio.vbecs.DAL.HL7AL
 			if (trArray.Count() != 2)
 			{
 				errorList.Add(string.Format("Not supported ABORh intrepritaion invalid count: {0} on Test: {1} For Blood Test {2}.",
-										pendingTest.TestResultId, pendingTest.OrderableTestName, pendingTest.BloodTestTypeName));
+										pendingTest.TestResultText, pendingTest.OrderableTestName, pendingTest.BloodTestTypeName));
 				return false;
 			}
 
@@ -565,7 +565,7 @@ namespace renrelio.vbecs.DAL.HL7AL
 			if (string.IsNullOrEmpty(newTest.TestResultId))
 			{
 				errorList.Add(string.Format("Not supported ABORh intrepritaion result ID: {0} on Test: {1} For Blood Test {2}.",
-									newTest.TestResultId, newTest.OrderableTestName, newTest.BloodTestTypeName));
+									newTest.TestResultText, newTest.OrderableTestName, newTest.BloodTestTypeName));
 				return false;
 			}
 
@@ -597,12 +597,12 @@ namespace renrelio.vbecs.DAL.HL7AL
 				if (!TestResultLookup.Contains(test1.TestResultText))
 				{
 					errorList.Add(string.Format("Not supported AntiD1 test result ID: {0} on Test: {1} For Blood Test {2}.",
-											test1.TestResultId, test1.OrderableTestName, test1.BloodTestTypeName));
+											test1.TestResultText, test1.OrderableTestName, test1.BloodTestTypeName));
 				}
 				else if (!TestResultLookup.Contains(test2.TestResultText))
 				{
 					errorList.Add(string.Format("Not supported AntiD2 test result ID: {0} on Test: {1} For Blood Test {2}.",
-											test2.TestResultId, test2.OrderableTestName, test2.BloodTestTypeName));
+											test2.TestResultText, test2.OrderableTestName, test2.BloodTestTypeName));
 				}
 				//mapped ids are the same then combine them
 				else if ((AntigenLookUp[test1.TestResultText] != AntigenLookUp[test2.TestResultText]))
@@ -1168,11 +1168,10 @@ namespace renrelio.vbecs.DAL.HL7AL
 
 				if (!bloodUnit)
 				{
-					// This checks the first test's task status, not the current test's. Duplicate
-					// rows for the same OrderedTestGuid are dropped by
+					// Duplicate rows for the same OrderedTestGuid are dropped by
 					// AddUpdateOrderedTestTaskStatus, so each ordered test gets at most one status
 					// row.
-					if (pendingTests[0].TaskStatusCode != GetTaskStatusCodeFromEnum(TaskStatus.PendingVerification).ToString())
+					if (test.TaskStatusCode != GetTaskStatusCodeFromEnum(TaskStatus.PendingVerification).ToString())
 						AddUpdateOrderedTestTaskStatus(ref orderTestTaskStatus, test, ref validationErrors);
 				}
 

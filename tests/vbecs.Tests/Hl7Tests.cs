@@ -125,11 +125,11 @@ namespace vbecs.Tests
 		public void AntigenPanelWritesEachOrderedTest()
 		{
 			string uid = _division + "S";
-			Specimen(uid, 4, 5);
+			Sql("update orderedtest set taskstatuscode = 'P' where orderedtestguid = @p0", Specimen(uid, 4, 5)[0]);
 
 			Assert.Equal("Accepted", Send("", uid, "AntigenTyping", Obx("AntiK", "0"), Obx("AntiE", "2")));
 			Assert.Equal(new[] { "11 0 " + _user, "13 2 " + _user }, SpecimenRows());
-			Assert.Equal(new[] { "P " + _user, "P " + _user }, TaskStatuses());
+			Assert.Equal(new[] { "P -", "P " + _user }, TaskStatuses());
 		}
 
 		[Fact]
@@ -199,12 +199,13 @@ namespace vbecs.Tests
 		[InlineData("unknown tech", "Invalid User ID: ZZZZZZZZZ on Test: AntiA.")]
 		[InlineData("short tech", "Tech ID: ZZ is required to be at least 3 long.\nInvalid User ID: ZZ on Test: AntiA.")]
 		[InlineData("result", "Not supported test result ID: 5 on Test: ABORh For Blood Test AntiA.")]
+		[InlineData("abo count", "Not supported ABORh intrepritaion invalid count: A  Pos on Test: ABORh For Blood Test ABORhInterp.")]
 		[InlineData("no sample", "No Blood Unit Or Specimen Available for Identifier: {0}X.")]
 		public void RefusalsReturnTheMessageAndWriteNothing(string refusal, string expected)
 		{
 			string uid = _division + "S";
 			Specimen(uid, 1);
-			string obx = Obx("AntiA", refusal == "result" ? "5" : "4", refusal == "status" ? "P" : "F",
+			string obx = refusal == "abo count" ? Obx("ABORhInterp", "A  Pos") : Obx("AntiA", refusal == "result" ? "5" : "4", refusal == "status" ? "P" : "F",
 				refusal == "unknown tech" ? "ZZZZZZZZZ" : refusal == "short tech" ? "ZZ" : null);
 
 			Assert.Equal("Refused:\n" + string.Format(expected, uid), Send("", refusal == "no sample" ? uid + "X" : uid, "ABORh", obx, refusal == "duplicate" ? obx : ""));
