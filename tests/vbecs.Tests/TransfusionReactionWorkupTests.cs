@@ -157,9 +157,11 @@ namespace vbecs.Tests
             Assert.Contains(Tooltips.UC021.ImplicatedUnitClericalChecks().ResString, missing);
 
             Get<ComboBox>("cmbUnitHemolysis").SelectedIndex = 0;
+            Get<RadioButton>("rdoBagCheckOK").Checked = true;
+            Get<ComboBox>("cmbBagComment").SelectedIndex = 2;   // OTHER
+            Assert.Equal("Details", Get<Label>("lblBagDetails").Text);
             Get<RadioButton>("rdoBagCheckFail").Checked = true;
             Assert.Equal("Comment*", Get<Label>("lblBagComment").Text);
-            Get<ComboBox>("cmbBagComment").SelectedIndex = 2;   // OTHER
             Assert.Equal("Details*", Get<Label>("lblBagDetails").Text);
             Assert.False(Get<VbecsButton>("btnAddUnit").EnabledButton);
             Assert.Equal(Tooltips.UC021.BagClericalCheckFailComment().ResString + "\n", ToolTip("btnAddUnit"));

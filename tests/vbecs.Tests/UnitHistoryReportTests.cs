@@ -72,7 +72,7 @@ namespace vbecs.Tests
                 Assert.Single(_printer.Pages);
                 Assert.True(_printer.Pages[0].Darkened > 0);
                 Assert.False(form.IsDisposed);
-                Click(form, "btnCancel");
+                ((Button)form.CancelButton).PerformClick();   // Esc, as the Close button
                 Assert.True(form.IsDisposed);
             }
         }

@@ -53,7 +53,7 @@ namespace renrelio.vbecs.GUI
         public bool RequiredFieldsLabel
         {
             get { return _requiredFieldsLabel; }
-            set { _requiredFieldsLabel = value; lblRequiredField.Visible = value; }
+            set { _requiredFieldsLabel = value; lblRequiredField.Visible = value; lblRequiredField.Top = ClientSize.Height - 20; }
         }
 
         private bool _requiredFieldsLabel;

@@ -12,7 +12,7 @@ namespace renrelio.vbecs.GUI.controls
         {
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
             Dock = DockStyle.Top;
-            Height = 40;
+            Height = 32;
             BackColor = Color.SteelBlue;
             ForeColor = Color.White;
             Font = new Font(FontFamily.GenericSansSerif, 14F, FontStyle.Bold);
