@@ -231,3 +231,119 @@ begin
     raise exception 'row version violation on orderedtest %', $1 using errcode = 'VB001';
   end if;
 end $$;
+
+-- Serologic tests of a workup (issue 12): ABO, Rh, ABS and DAT of the specimens, XM of each implicated unit (bloodunitguid),
+-- with their pre- and post-transfusion interpretations.
+create table transfusionreactiontest (
+  patienttransfusionreactionguid uuid not null,
+  bloodunitguid uuid,
+  testname varchar not null,
+  pretransfusioninterp varchar,
+  posttransfusioninterp varchar,
+  testdate timestamp not null,
+  testedby varchar,
+  rackname varchar,
+  instrumentname varchar,
+  lastupdateuser varchar
+);
+
+-- The racks a full-service division tests in.
+create table rack (
+  divisioncode varchar not null,
+  rackname varchar not null,
+  primary key (divisioncode, rackname)
+);
+
+-- TS: comments on the serologic tests.
+insert into cannedcomment values
+  ('0a3f7a52-6a3e-4d35-9d61-0c1b2f7e1c01', 'TS', 'Specimen hemolyzed', 1),
+  ('0a3f7a52-6a3e-4d35-9d61-0c1b2f7e1c02', 'TS', 'Repeat testing requested', 2),
+  ('0a3f7a52-6a3e-4d35-9d61-0c1b2f7e1c03', 'TS', 'OTHER', 3);
+
+-- Stores the specimen step: creates the order's workup when it has none yet (no row version), else updates it if nobody
+-- changed it since it was read.
+create function savepatienttransfusionreactionspecimen(patienttransfusionreactionguid uuid, orderedtestguid uuid, patientguid uuid,
+  partialsaveid int, prespecimennotavailableindicator boolean, postspecimennotavailableindicator boolean, rowversion bytea, lastupdateuser varchar)
+returns void language plpgsql as $$
+begin
+  if $7 is null then
+    insert into patienttransfusionreaction (patienttransfusionreactionguid, orderedtestguid, patientguid, partialsaveid,
+      prespecimennotavailableindicator, postspecimennotavailableindicator, lastupdateuser) values ($1, $2, $3, $4, $5, $6, $8);
+    return;
+  end if;
+  update patienttransfusionreaction r set partialsaveid = $4, prespecimennotavailableindicator = $5, postspecimennotavailableindicator = $6,
+    lastupdateuser = $8 where r.patienttransfusionreactionguid = $1 and r.rowversion = $7;
+  if not found then
+    raise exception 'row version violation on patienttransfusionreaction %', $1 using errcode = 'VB001';
+  end if;
+end $$;
+
+create function inserttransfusionreactiontest(patienttransfusionreactionguid uuid, bloodunitguid uuid, testname varchar,
+  pretransfusioninterp varchar, posttransfusioninterp varchar, testdate timestamp, testedby varchar, rackname varchar,
+  instrumentname varchar, lastupdateuser varchar)
+returns void language sql as $$
+  insert into transfusionreactiontest values ($1, $2, $3, $4, $5, $6, $7, $8, $9, $10)
+$$;
+
+create function gettransfusionreactiontests(patienttransfusionreactionguid uuid)
+returns table ("BloodUnitGuid" uuid, "TestName" varchar, "PreTransfusionInterp" varchar, "PostTransfusionInterp" varchar,
+  "TestDate" timestamp, "TestedBy" varchar, "RackName" varchar, "InstrumentName" varchar)
+language sql as $$
+  select t.bloodunitguid, t.testname, t.pretransfusioninterp, t.posttransfusioninterp, t.testdate, t.testedby, t.rackname, t.instrumentname
+  from transfusionreactiontest t where t.patienttransfusionreactionguid = $1
+$$;
+
+create function getvbecsusers(divisioncode varchar)
+returns table ("VbecsUserId" varchar, "UserName" varchar)
+language sql as $$
+  select u.vbecsuserid, u.username from vbecsuser u where u.divisioncode = $1 order by u.username
+$$;
+
+create function getracks(divisioncode varchar)
+returns table ("RackName" varchar)
+language sql as $$
+  select r.rackname from rack r where r.divisioncode = $1 order by r.rackname
+$$;
+
+-- A workup comment as it is printed: the canned comment, then the free text.
+create view patienttransfusioncommenttext as
+  select c.patienttransfusionreactionguid, c.patienttransfusionguid, c.commentcategorycode,
+    concat_ws(': ', k.cannedcommenttext, nullif(c.patienttransfusioncommenttext, '')) as commenttext
+  from patienttransfusioncomment c left join cannedcomment k on k.cannedcommentguid = c.cannedcommentguid;
+
+-- The printed workup, one table a section: the patient and specimen, the implicated units, the symptoms, the serologic
+-- tests, the comments on the symptoms (T4) and on the tests (TS).
+create function gettransfusionreactionworkupreport(patienttransfusionreactionguid uuid)
+returns setof refcursor language plpgsql as $$
+declare
+  workup refcursor; units refcursor; symptoms refcursor; tests refcursor; comments refcursor;
+begin
+  open workup for select p.patientlastname || ', ' || p.patientfirstname as patient, s.specimenuid,
+      case when r.prespecimennotavailableindicator then 'not available' else 'available' end as prespecimen,
+      case when r.postspecimennotavailableindicator then 'not available' else 'available' end as postspecimen
+    from patienttransfusionreaction r join patient p on p.patientguid = r.patientguid
+    join orderedtest o on o.orderedtestguid = r.orderedtestguid join patientspecimen s on s.patientspecimenguid = o.patientspecimenguid
+    where r.patienttransfusionreactionguid = $1;
+  return next workup;
+  open units for select b.eyereadableunitid as unitid, case when t.bagreturnedindicator then 'returned' else 'not returned' end as bag,
+      h.hemolysisinspectiontext as hemolysis,
+      case when not t.bagreturnedindicator then '' when t.bagclericalchecksokindicator then 'OK' else 'failed' end as clericalchecks,
+      c.commenttext as comment
+    from transfusionreaction t join patienttransfusion pt on pt.patienttransfusionguid = t.patienttransfusionguid
+    join bloodunit b on b.bloodunitguid = pt.bloodunitguid
+    left join hemolysisinspection h on h.hemolysisinspectioncode = t.baghemolysisinspectioncode
+    left join patienttransfusioncommenttext c on c.patienttransfusionreactionguid = $1 and c.patienttransfusionguid = t.patienttransfusionguid
+    where t.patienttransfusionreactionguid = $1 order by pt.transfusionstartdatetime;
+  return next units;
+  open symptoms for select s.symptomtext as symptom from patienttransfusionreactionsymptom p
+    join transfusionreactionsymptom s on s.symptomid = p.symptomid where p.patienttransfusionreactionguid = $1 order by s.symptomid;
+  return next symptoms;
+  open tests for select t.testname as test, b.eyereadableunitid as unitid, t.pretransfusioninterp as pre, t.posttransfusioninterp as post,
+      t.testdate, t.testedby, t.rackname as rack, t.instrumentname as instrument
+    from transfusionreactiontest t left join bloodunit b on b.bloodunitguid = t.bloodunitguid
+    where t.patienttransfusionreactionguid = $1 order by t.bloodunitguid nulls first, t.testname;
+  return next tests;
+  open comments for select case c.commentcategorycode when 'T4' then 'Symptom details' else 'Serologic tests' end as about, c.commenttext as comment
+    from patienttransfusioncommenttext c where c.patienttransfusionreactionguid = $1 and c.patienttransfusionguid is null order by 1 desc;
+  return next comments;
+end $$;

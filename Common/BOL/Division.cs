@@ -1,4 +1,6 @@
 using System.Data;
+using System.Data.SqlClient;
+using renrelio.vbecs.DAL;
 
 namespace renrelio.vbecs.BOL
 {
@@ -11,6 +13,14 @@ namespace renrelio.vbecs.BOL
         {
             DivisionCode = (string)row["DivisionCode"];
             ServiceTypeIndicator = (bool)row["ServiceTypeIndicator"];
+        }
+
+        /// <summary>
+        /// The division's racks (RackName), by name.
+        /// </summary>
+        public static DataTable GetRacks(string divisionCode)
+        {
+            return StoredProcedure.GetDataTable("GetRacks", new[] { new SqlParameter("@DivisionCode", divisionCode) });
         }
 
         public string DivisionCode { get; private set; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using Npgsql;
@@ -134,21 +135,60 @@ namespace renrelio.vbecs.BOL
         }
 
         /// <summary>
-        /// Completes the workup and its order's task. The result lists come from the serologic result entry, which
-        /// this program does not have: a workup with nothing to test completes with them empty.
+        /// Stores whether the pre- and post-transfusion specimens are available, creating the order's workup when it has none.
+        /// </summary>
+        public bool SaveSpecimen(bool preSpecimenNotAvailable, bool postSpecimenNotAvailable, OrderedTest orderedTest)
+        {
+            DataTable specimen = NewTable("PatientTransfusionReactionGuid", "OrderedTestGuid", "PatientGuid", "PartialSaveId",
+                                          "PreSpecimenNotAvailableIndicator", "PostSpecimenNotAvailableIndicator", "RowVersion", "LastUpdateUser");
+            specimen.Rows.Add(PatientTransfusionReactionGuid == Guid.Empty ? Guid.NewGuid() : PatientTransfusionReactionGuid, orderedTest.OrderedTestGuid,
+                              orderedTest.Patient.PatientGuid, (int)PatientTransfusionPartialSaveId.SpecimenSaved, preSpecimenNotAvailable,
+                              postSpecimenNotAvailable, (object)RowVersion ?? DBNull.Value, LogonUser.LogonUserName);
+            return Save(new ArrayList { "SavePatientTransfusionReactionSpecimen" }, new ArrayList { specimen });
+        }
+
+        /// <summary>
+        /// Stores the serologic results (TransfusionReactionTest: of the specimens, of the implicated units) and their
+        /// comments, and completes the workup and its order's task.
         /// </summary>
         public bool SaveSerologicTests(ArrayList specimenTests, ArrayList unitTests, ArrayList testComments, OrderedTest orderedTest, DataTable exceptions, ArrayList workloadProcessIds)
         {
             DataTable task = NewTable("OrderedTestGuid", "TaskStatusCode", "RowVersion", "LastUpdateUser");
             task.Rows.Add(orderedTest.OrderedTestGuid, Utility.GetTaskStatusCodeFromEnum(TaskStatus.Completed).ToString(), orderedTest.RowVersion, LogonUser.LogonUserName);
-            ArrayList names = new ArrayList { "UpdatePatientTransfusionReactionPartialSave", "UpdateOrderedTestTaskStatus" };
-            ArrayList tables = new ArrayList { PartialSaveTable(PatientTransfusionPartialSaveId.Complete), task };
+            DataTable tests = NewTable("PatientTransfusionReactionGuid", "BloodUnitGuid", "TestName", "PreTransfusionInterp", "PostTransfusionInterp",
+                                       "TestDate", "TestedBy", "RackName", "InstrumentName", "LastUpdateUser");
+            ArrayList allTests = new ArrayList(specimenTests);
+            allTests.AddRange(unitTests);
+            foreach (TransfusionReactionTest test in allTests)
+            {
+                tests.Rows.Add(PatientTransfusionReactionGuid, NullIfEmpty(test.BloodUnitGuid), test.TestName, test.PreTransfusionInterp, test.PostTransfusionInterp,
+                               test.TestDate, test.TestedBy, test.RackName, test.InstrumentName, LogonUser.LogonUserName);
+            }
+            ArrayList names = new ArrayList { "UpdatePatientTransfusionReactionPartialSave", "UpdateOrderedTestTaskStatus", "InsertTransfusionReactionTest", "InsertPatientTransfusionComment" };
+            ArrayList tables = new ArrayList { PartialSaveTable(PatientTransfusionPartialSaveId.Complete), task, tests, CommentTable(testComments) };
             if (exceptions != null)
             {
                 names.Add("Insert" + exceptions.TableName);
                 tables.Add(exceptions);
             }
             return Save(names, tables);
+        }
+
+        /// <summary>
+        /// The saved serologic results (TransfusionReactionTest).
+        /// </summary>
+        public List<TransfusionReactionTest> GetSerologicTests()
+        {
+            return ProcedureRows.Get("GetTransfusionReactionTests", "@PatientTransfusionReactionGuid", PatientTransfusionReactionGuid, row => new TransfusionReactionTest(row));
+        }
+
+        /// <summary>
+        /// The printed workup: the patient and specimen, the implicated units, the symptoms, the serologic tests and the
+        /// comments on the symptoms and tests, a table each.
+        /// </summary>
+        public DataSet GetWorkupReport()
+        {
+            return StoredProcedure.GetData("GetTransfusionReactionWorkupReport", new[] { new SqlParameter("@PatientTransfusionReactionGuid", PatientTransfusionReactionGuid) });
         }
 
         private DataTable GetRows(string storedProcedureName)

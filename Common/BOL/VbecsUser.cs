@@ -26,6 +26,14 @@ namespace renrelio.vbecs.BOL
             return table.Rows.Count == 0 ? null : new VbecsUser(table.Rows[0]);
         }
 
+        /// <summary>
+        /// The division's users (VbecsUserId, UserName), by name.
+        /// </summary>
+        public static DataTable GetVbecsUsers(string divisionCode)
+        {
+            return StoredProcedure.GetDataTable("GetVbecsUsers", new[] { new SqlParameter("@DivisionCode", divisionCode) });
+        }
+
         public string VbecsUserId { get; private set; }
 
         public string UserName { get; private set; }

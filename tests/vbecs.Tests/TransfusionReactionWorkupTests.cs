@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Reporting.WinForms;
 using Npgsql;
 using renrelio.vbecs.BOL;
 using renrelio.vbecs.Common;
@@ -42,9 +43,9 @@ namespace vbecs.Tests
             if (_form != null) _form.Close();
             Sql("delete from exceptiontrwunitclericalcheck where patientguid = @p; delete from patienttransfusioncomment where patienttransfusionreactionguid = @r;" +
                 "delete from patienttransfusionreactionsymptom where patienttransfusionreactionguid = @r; delete from transfusionreaction where patienttransfusionreactionguid = @r;" +
-                "delete from patienttransfusionreaction where patienttransfusionreactionguid = @r; delete from patienttransfusion where patientguid = @p;" +
+                "delete from transfusionreactiontest where patienttransfusionreactionguid = @r; delete from patienttransfusionreaction where orderedtestguid = @o; delete from patienttransfusion where patientguid = @p;" +
                 "delete from bloodunit where divisioncode = @d; delete from orderedtest where orderedtestguid = @o; delete from patientspecimen where patientguid = @p;" +
-                "delete from patient where patientguid = @p; delete from vbecsuser where vbecsuserid = @d; delete from division where divisioncode = @d; delete from lock where lockedrecordguid = @o");
+                "delete from patient where patientguid = @p; delete from vbecsuser where vbecsuserid = @d; delete from division where divisioncode = @d; delete from rack where divisioncode = @d; delete from lock where lockedrecordguid = @o");
         }
 
         private object Sql(string sql, params object[] values)
@@ -347,6 +348,93 @@ namespace vbecs.Tests
             Assert.Equal(1, (int)Sql("select partialsaveid from patienttransfusionreaction where patienttransfusionreactionguid = @r"));
             Assert.True(new[] { "btnUnitsOK", "btnSpecimenOK", "btnSymptomsOK", "btnTestsOK" }.All(b => Get<VbecsButton>(b).RowVersionException));
             Assert.Equal(SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation().ResString, ToolTip("btnUnitsOK"));
+        }
+
+        [Fact]
+        public void Specimen_ANewOrderSavesTheIndicatorsCreatesTheWorkupAndOpensImplicatedUnits()
+        {
+            Open();
+            Assert.Same(Get<TabPage>("pageSpecimen"), Get<TabControl>("tabWorkup").SelectedTab);
+            Assert.True(Get<CheckBox>("cbPreSpecimenNotAvailable").Enabled && Get<VbecsButton>("btnSpecimenOK").EnabledButton);
+            Get<CheckBox>("cbPostSpecimenNotAvailable").Checked = true;
+            Click("btnSpecimenOK");
+            Assert.Equal(ConfMsg.Common.OKToSave("specimen").ResString, _messages.Single());
+            Assert.Equal("1 False True", Sql("select partialsaveid || ' ' || initcap(prespecimennotavailableindicator::text) || ' ' || initcap(postspecimennotavailableindicator::text) || ' ' || patientguid from patienttransfusionreaction where orderedtestguid = @o").ToString().Replace(" " + _patient, ""));
+            Assert.Same(Get<TabPage>("pageImplicatedUnits"), Get<TabControl>("tabWorkup").SelectedTab);
+            Assert.True(Get<RadioButton>("rdoImplicatedUnitsIdentified").Enabled);
+
+            _form.Close();
+            Open();
+            Get<TabControl>("tabWorkup").SelectedTab = Get<TabPage>("pageSpecimen");
+            Assert.True(Get<CheckBox>("cbPostSpecimenNotAvailable").Checked);
+            Assert.False(Get<CheckBox>("cbPostSpecimenNotAvailable").Enabled || Get<VbecsButton>("btnSpecimenOK").Enabled);
+            Assert.True(Get<Label>("lblCompleteMessage1").Visible);
+        }
+
+        [Fact]
+        public void SerologicTests_CheckedTestsAndEachUnitsCrossmatchAreStoredAndShownReadOnly()
+        {
+            Guid unit = (Guid)Sql("select bloodunitguid from patienttransfusion where patienttransfusionguid = @v0", Transfusion("W0010", "2026-12-01 08:00"));
+            SavedUnit(_transfusions[0]);
+            Workup(PatientTransfusionPartialSaveId.SymptomsSaved);
+            Sql("insert into rack values (@d, 'R7')");
+            Open();
+            Assert.Contains("Test Tech", Get<ComboBox>("cmbTestedBy").Items.Cast<string>());
+            Assert.Equal(new[] { "R7" }, Get<ComboBox>("cmbRack").Items.Cast<string>());
+            Assert.False(Get<ComboBox>("cmbPreABSInterp").Enabled);
+            Get<CheckBox>("cbABS").Checked = true;
+            Assert.True(Get<ComboBox>("cmbPreABSInterp").Enabled);
+            Assert.False(Get<CheckBox>("cbDAT").Checked || Get<ComboBox>("cmbPreDATInterp").Enabled);
+            Get<ComboBox>("cmbPostABSInterp").SelectedItem = "Pos";
+            Get<CheckBox>("cbAutomatedInstrument").Checked = true;
+            Assert.True(Get<GroupBox>("grpAutomatedInstrument").Enabled);
+            Get<TextBox>("txtInstrumentName").Text = "Echo";
+            Get<ComboBox>("cmbRack").Text = "R7";
+            Get<CheckBox>("cbXM").Checked = true;
+            ((ComboBox)Get<Panel>("pnlPostXM").Controls[0]).SelectedItem = "Incompatible";
+            Get<ComboBox>("cmbTestComment").SelectedIndex = 2;
+            Get<TextBox>("txtTestDetails").Text = "weak";
+            Click("btnTestsOK");
+
+            Assert.Equal("ABS /Pos Test Tech R7 Echo;XM /Incompatible Test Tech R7 Echo", Sql("select string_agg(testname || ' ' || coalesce(pretransfusioninterp, '') || '/' || posttransfusioninterp || ' ' || testedby || ' ' || rackname || ' ' || instrumentname, ';' order by testname) from transfusionreactiontest where patienttransfusionreactionguid = @r"));
+            Assert.Equal(unit, Sql("select bloodunitguid from transfusionreactiontest where testname = 'XM' and patienttransfusionreactionguid = @r"));
+            Assert.Equal("4 C weak", Sql("select partialsaveid || ' ' || taskstatuscode || ' ' || c.patienttransfusioncommenttext from patienttransfusionreaction r join orderedtest using (orderedtestguid) join patienttransfusioncomment c using (patienttransfusionreactionguid) where c.commentcategorycode = 'TS' and r.orderedtestguid = @o"));
+            foreach (bool reopened in new[] { false, true })
+            {
+                if (reopened) { _form.Close(); Open(); }
+                Assert.True(Get<CheckBox>("cbABS").Checked && Get<CheckBox>("cbXM").Checked && !Get<CheckBox>("cbABORh").Checked);
+                Assert.Equal("Pos", Get<ComboBox>("cmbPostABSInterp").Text);
+                Assert.Equal("Incompatible", ((ComboBox)Get<Panel>("pnlPostXM").Controls[0]).Text);
+                Assert.Equal("OTHER", Get<ComboBox>("cmbTestComment").Text);
+                Assert.False(Get<VbecsButton>("btnTestsOK").EnabledButton || Get<ComboBox>("cmbPostABSInterp").Enabled);
+                Assert.True(Get<VbecsButton>("btnFinalizePrint").EnabledButton && Get<Label>("lblCompleteMessage4").Visible);
+            }
+        }
+
+        [Fact]
+        public void FinalizePrint_PrintsTheCompletedWorkup()
+        {
+            Guid transfusion = Transfusion("W0011", "2026-12-01 08:00");
+            SavedUnit(transfusion);
+            Workup(PatientTransfusionPartialSaveId.Complete);
+            Sql("insert into patienttransfusionreactionsymptom values (@r, 1); insert into transfusionreactiontest values (@r, null, 'DAT', 'Neg', 'Pos', '2026-12-02 10:00', 'Test Tech', null, null, null)");
+            Open();
+            System.Data.DataSet report = new PatientTransfusionReaction(new OrderedTest(_orderedTest)).GetWorkupReport();
+            Assert.Equal("W0011 returned Gross hemolysis failed smudged", string.Join(" ", report.Tables[1].Rows[0].ItemArray));
+            Assert.Equal("Fever", report.Tables[2].Rows[0][0]);
+            Assert.Equal("DAT  Neg Pos", string.Join(" ", report.Tables[3].Rows[0].ItemArray.Take(4)));
+            UnitHistoryReportTests.PageRecorder printer = new UnitHistoryReportTests.PageRecorder();
+            ReportViewer.PrintController = printer;
+            try
+            {
+                Click("btnFinalizePrint");
+            }
+            finally
+            {
+                ReportViewer.PrintController = null;
+            }
+            Assert.True(printer.Pages.Single().Darkened > 0);
+            Assert.Empty(_messages);
         }
     }
 }

@@ -133,7 +133,7 @@ namespace vbecs.Tests
         /// <summary>
         /// This machine has no printer: the pages the report prints are drawn here, counting the pixels drawn on each.
         /// </summary>
-        private class PageRecorder : PrintController
+        internal class PageRecorder : PrintController
         {
             private Bitmap _page;
 

@@ -218,6 +218,7 @@ namespace renrelio.vbecs.GUI
             this.cbPreSpecimenNotAvailable.Text = "Pre-transfusion specimen not available";
             this.cbPreSpecimenNotAvailable.AutoSize = true;
             this.cbPreSpecimenNotAvailable.Enabled = false;
+            this.cbPreSpecimenNotAvailable.CheckedChanged += new System.EventHandler(this.SpecimenChanged);
             // 
             // cbPostSpecimenNotAvailable
             // 
@@ -226,6 +227,7 @@ namespace renrelio.vbecs.GUI
             this.cbPostSpecimenNotAvailable.Text = "Post-transfusion specimen not available";
             this.cbPostSpecimenNotAvailable.AutoSize = true;
             this.cbPostSpecimenNotAvailable.Enabled = false;
+            this.cbPostSpecimenNotAvailable.CheckedChanged += new System.EventHandler(this.SpecimenChanged);
             // 
             // lblCompleteMessage1
             // 
@@ -242,6 +244,7 @@ namespace renrelio.vbecs.GUI
             this.btnSpecimenOK.Name = "btnSpecimenOK";
             this.btnSpecimenOK.Size = new System.Drawing.Size(90, 25);
             this.btnSpecimenOK.Text = "&OK";
+            this.btnSpecimenOK.Click += new System.EventHandler(this.SaveSpecimen);
             // 
             // rdoImplicatedUnitsIdentified
             // 
@@ -618,6 +621,7 @@ namespace renrelio.vbecs.GUI
             this.cbAutomatedInstrument.Name = "cbAutomatedInstrument";
             this.cbAutomatedInstrument.Text = "Automated instrument";
             this.cbAutomatedInstrument.AutoSize = true;
+            this.cbAutomatedInstrument.CheckedChanged += new System.EventHandler(this.cbAutomatedInstrument_CheckedChanged);
             // 
             // grpAutomatedInstrument
             // 
@@ -661,6 +665,7 @@ namespace renrelio.vbecs.GUI
             this.cbABORh.Name = "cbABORh";
             this.cbABORh.Text = "ABO/Rh";
             this.cbABORh.AutoSize = true;
+            this.cbABORh.CheckedChanged += new System.EventHandler(this.TestChecked);
             // 
             // pnlABO
             // 
@@ -712,6 +717,7 @@ namespace renrelio.vbecs.GUI
             this.cbABS.Name = "cbABS";
             this.cbABS.Text = "Antibody screen";
             this.cbABS.AutoSize = true;
+            this.cbABS.CheckedChanged += new System.EventHandler(this.TestChecked);
             // 
             // cmbPreABSInterp
             // 
@@ -733,6 +739,7 @@ namespace renrelio.vbecs.GUI
             this.cbDAT.Name = "cbDAT";
             this.cbDAT.Text = "DAT";
             this.cbDAT.AutoSize = true;
+            this.cbDAT.CheckedChanged += new System.EventHandler(this.TestChecked);
             // 
             // cmbPreDATInterp
             // 
@@ -754,6 +761,7 @@ namespace renrelio.vbecs.GUI
             this.cbXM.Name = "cbXM";
             this.cbXM.Text = "Crossmatch";
             this.cbXM.AutoSize = true;
+            this.cbXM.CheckedChanged += new System.EventHandler(this.TestChecked);
             // 
             // pnlXM
             // 
@@ -832,6 +840,7 @@ namespace renrelio.vbecs.GUI
             this.btnTestsOK.Name = "btnTestsOK";
             this.btnTestsOK.Size = new System.Drawing.Size(90, 25);
             this.btnTestsOK.Text = "&OK";
+            this.btnTestsOK.Click += new System.EventHandler(this.SaveTests);
             // 
             // btnFinalizePrint
             // 
@@ -839,6 +848,7 @@ namespace renrelio.vbecs.GUI
             this.btnFinalizePrint.Name = "btnFinalizePrint";
             this.btnFinalizePrint.Size = new System.Drawing.Size(130, 25);
             this.btnFinalizePrint.Text = "&Finalize/Print";
+            this.btnFinalizePrint.Click += new System.EventHandler(this.btnFinalizePrint_Click);
             this.btnFinalizePrint.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             // 
             // btnInvalidateTRW

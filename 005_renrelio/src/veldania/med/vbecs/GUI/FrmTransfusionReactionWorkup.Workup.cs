@@ -2,9 +2,14 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Reporting.WinForms;
 using renrelio.vbecs.BOL;
 using renrelio.vbecs.Common;
+using renrelio.vbecs.GUI.controls;
 
 namespace renrelio.vbecs.GUI
 {
@@ -28,6 +33,7 @@ namespace renrelio.vbecs.GUI
         private PatientTransfusionComment _implicatedUnitBagNotReturnedComment;
         private DataTable _clericalCheckComments;
         private DataTable _bagNotReturnedComments;
+        private DataTable _testComments;
         private ArrayList _patientSymptoms;
         private int _otherSymptomIndex;
         private bool _isSymptomCommentRequired;
@@ -43,8 +49,6 @@ namespace renrelio.vbecs.GUI
             InitializeComponent();
             vbecsLogo1.Title = "Transfusion Reaction Workup";
             _orderedTest = orderedTest;
-            // The specimen entry, the serologic save, finalize and invalidate are not part of this form yet.
-            btnSpecimenOK.EnabledButton = false;
             btnUnitsOK.EnabledButton = false;
             btnFinalizePrint.EnabledButton = false;
             btnInvalidateTRW.EnabledButton = false;
@@ -54,6 +58,7 @@ namespace renrelio.vbecs.GUI
 
             cbPreSpecimenNotAvailable.Checked = _patientTransfusionReaction.PreSpecimenNotAvailableIndicator;
             cbPostSpecimenNotAvailable.Checked = _patientTransfusionReaction.PostSpecimenNotAvailableIndicator;
+            EnableSpecimenControls(_patientTransfusionReaction.PartialSaveId == PatientTransfusionPartialSaveId.None);
             lblCompleteMessage1.Visible = _patientTransfusionReaction.PartialSaveId >= PatientTransfusionPartialSaveId.SpecimenSaved;
             if (_patientTransfusionReaction.PartialSaveId >= PatientTransfusionPartialSaveId.SpecimenSaved)
             {
@@ -75,6 +80,7 @@ namespace renrelio.vbecs.GUI
 
             if (LockController.LockingConflict)
             {
+                EnableSpecimenControls(false);
                 EnableImplicatedUnitControls(false);
                 EnableSymptomsControls(false);
                 EnableSerologicTestControls(false);
@@ -103,7 +109,7 @@ namespace renrelio.vbecs.GUI
         }
 
         /// <summary>
-        /// Fills the hemolysis, comment, symptom and interpretation lists; each list's order is its combo's order.
+        /// Fills the hemolysis, comment, symptom, user, rack and interpretation lists; each list's order is its combo's order.
         /// </summary>
         private void LoadLookupLists()
         {
@@ -114,14 +120,12 @@ namespace renrelio.vbecs.GUI
             }
             _clericalCheckComments = CannedComment.GetCannedComments("TC");
             _bagNotReturnedComments = CannedComment.GetCannedComments("TB");
-            foreach (DataRow row in _clericalCheckComments.Rows)
-            {
-                cmbBagComment.Items.Add(row["CannedCommentText"]);
-            }
-            foreach (DataRow row in _bagNotReturnedComments.Rows)
-            {
-                cmbBagNotReturnedComment.Items.Add(row["CannedCommentText"]);
-            }
+            _testComments = CannedComment.GetCannedComments("TS");
+            AddItems(cmbBagComment, _clericalCheckComments, "CannedCommentText");
+            AddItems(cmbBagNotReturnedComment, _bagNotReturnedComments, "CannedCommentText");
+            AddItems(cmbTestComment, _testComments, "CannedCommentText");
+            AddItems(cmbTestedBy, VbecsUser.GetVbecsUsers(LogonUser.LogonUserDivisionCode), "UserName");
+            AddItems(cmbRack, Division.GetRacks(LogonUser.LogonUserDivisionCode), "RackName");
             _patientSymptoms = PatientTransfusionReaction.GetTransfusionReactionSymptoms();
             _otherSymptomIndex = -1;
             foreach (ArrayList symptom in _patientSymptoms)
@@ -133,6 +137,14 @@ namespace renrelio.vbecs.GUI
                 }
             }
             LoadInterps();
+        }
+
+        private static void AddItems(ComboBox comboBox, DataTable table, string column)
+        {
+            foreach (DataRow row in table.Rows)
+            {
+                comboBox.Items.Add(row[column]);
+            }
         }
 
         /// <summary>
@@ -151,6 +163,76 @@ namespace renrelio.vbecs.GUI
         {
             Close();
         }
+
+        /// <summary>
+        /// A save met another row version: no step can be saved any more.
+        /// </summary>
+        private void ShowRowVersionViolation()
+        {
+            btnSymptomsOK.RowVersionException = true;
+            btnUnitsOK.RowVersionException = true;
+            btnSpecimenOK.RowVersionException = true;
+            btnTestsOK.RowVersionException = true;
+            GuiMessenger.ShowMessageBox(StrRes.SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation());
+        }
+
+        #region Specimen
+
+        /// <summary>
+        /// The specimens' availability is entered once, before any other step of the workup is saved.
+        /// </summary>
+        private void EnableSpecimenControls(bool enable)
+        {
+            cbPreSpecimenNotAvailable.Enabled = enable;
+            cbPostSpecimenNotAvailable.Enabled = enable;
+            btnSpecimenOK.Enabled = enable;
+            btnSpecimenOK.EnabledButton = enable;
+        }
+
+        private void SpecimenChanged(object sender, EventArgs e)
+        {
+            IsDirty = true;
+        }
+
+        /// <summary>
+        /// Saves the specimens' availability (creating the workup), then opens Implicated Units for entry.
+        /// </summary>
+        private void SaveSpecimen(object sender, EventArgs e)
+        {
+            if (GuiMessenger.ShowMessageBox(StrRes.ConfMsg.Common.OKToSave("specimen")) != DialogResult.Yes)
+            {
+                return;
+            }
+
+            try
+            {
+                using (new WaitCursor())
+                {
+                    if (!_patientTransfusionReaction.SaveSpecimen(cbPreSpecimenNotAvailable.Checked, cbPostSpecimenNotAvailable.Checked, _orderedTest))
+                    {
+                        GuiMessenger.ShowMessageBox(StrRes.SysErrMsg.Common.DataNotSaved("specimen"));
+                        return;
+                    }
+
+                    LoadInitialObjects();
+                    if (LockController.LockingConflict) return;
+
+                    EnableSpecimenControls(false);
+                    lblCompleteMessage1.Visible = true;
+                    IsDirty = false;
+
+                    AddTabPage(pageImplicatedUnits);
+                    ClearImplicatedUnit();
+                    EnableImplicatedUnitControls(true);
+                }
+            }
+            catch (RowVersionException)
+            {
+                ShowRowVersionViolation();
+            }
+        }
+
+        #endregion
 
         #region Implicated Units
 
@@ -477,8 +559,27 @@ namespace renrelio.vbecs.GUI
         }
 
         /// <summary>
-        /// The serologic results are stored by the serologic save, which this form does not have yet: a complete
-        /// workup holds none, so no test shows as done.
+        /// The specimen tests: each test's name, its check box and its pre- and post-transfusion interpretation.
+        /// </summary>
+        private (string TestName, CheckBox Test, ComboBox Pre, ComboBox Post)[] SpecimenTests()
+        {
+            return new[]
+            {
+                ("ABO", cbABORh, cmbPreABOInterp, cmbPostABOInterp), ("Rh", cbABORh, cmbPreRhInterp, cmbPostRhInterp),
+                ("ABS", cbABS, cmbPreABSInterp, cmbPostABSInterp), ("DAT", cbDAT, cmbPreDATInterp, cmbPostDATInterp),
+            };
+        }
+
+        /// <summary>
+        /// The implicated unit's row of crossmatch interpretations (its index in _implicatedTransfusionRecords).
+        /// </summary>
+        private int IndexOfImplicatedUnit(Guid bloodUnitGuid)
+        {
+            return _implicatedTransfusionRecords.Cast<BloodUnit>().ToList().FindIndex(unit => unit.BloodUnitGuid == bloodUnitGuid);
+        }
+
+        /// <summary>
+        /// Shows the saved results: the checked tests with their interpretations, who tested them when and on what, the comment.
         /// </summary>
         private void LoadSavedTestInterps()
         {
@@ -486,6 +587,132 @@ namespace renrelio.vbecs.GUI
             cbABS.Checked = false;
             cbDAT.Checked = false;
             cbXM.Checked = false;
+            foreach (TransfusionReactionTest test in _patientTransfusionReaction.GetSerologicTests())
+            {
+                dtpDateTested.Value = test.TestDate;
+                cmbTestedBy.Text = test.TestedBy;
+                cmbRack.Text = test.RackName;
+                cbAutomatedInstrument.Checked = test.InstrumentName != null;
+                txtInstrumentName.Text = test.InstrumentName;
+                ComboBox pre, post;
+                if (test.BloodUnitGuid == Guid.Empty)
+                {
+                    CheckBox checkBox;
+                    (_, checkBox, pre, post) = SpecimenTests().First(specimenTest => specimenTest.TestName == test.TestName);
+                    checkBox.Checked = true;
+                }
+                else
+                {
+                    int index = IndexOfImplicatedUnit(test.BloodUnitGuid);
+                    cbXM.Checked = true;
+                    pre = (ComboBox)pnlPreXM.Controls[index];
+                    post = (ComboBox)pnlPostXM.Controls[index];
+                }
+                pre.SelectedIndex = pre.Items.IndexOf(test.PreTransfusionInterp ?? "");
+                post.SelectedIndex = post.Items.IndexOf(test.PostTransfusionInterp ?? "");
+            }
+            foreach (PatientTransfusionComment comment in _patientTransfusionReactionComments)
+            {
+                if (comment.CommentCategoryCode == "TS")
+                {
+                    cmbTestComment.SelectedIndex = IndexOfCannedComment(_testComments, comment.CannedCommentGuid);
+                    txtTestDetails.Text = comment.PatientTransfusionCommentText;
+                }
+            }
+        }
+
+        private void TestChecked(object sender, EventArgs e)
+        {
+            EnableTestingDetailsControls(true);
+            IsDirty = true;
+        }
+
+        private void cbAutomatedInstrument_CheckedChanged(object sender, EventArgs e)
+        {
+            grpAutomatedInstrument.Enabled = _patientTransfusionReaction.PartialSaveId < PatientTransfusionPartialSaveId.Complete && cbAutomatedInstrument.Checked;
+        }
+
+        /// <summary>
+        /// A test as entered: its chosen interpretations (null when none is chosen) and the testing details.
+        /// </summary>
+        private TransfusionReactionTest NewTest(string testName, Guid bloodUnitGuid, ComboBox pre, ComboBox post)
+        {
+            TransfusionReactionTest test = new TransfusionReactionTest(testName, bloodUnitGuid);
+            test.PreTransfusionInterp = (string)pre.SelectedItem;
+            test.PostTransfusionInterp = (string)post.SelectedItem;
+            test.TestDate = dtpDateTested.Value;
+            test.TestedBy = cmbTestedBy.Text;
+            test.RackName = cmbRack.Text.Length > 0 ? cmbRack.Text : null;
+            test.InstrumentName = cbAutomatedInstrument.Checked ? txtInstrumentName.Text : null;
+            return test;
+        }
+
+        /// <summary>
+        /// Saves the checked tests (the crossmatch of each implicated unit) and the comment, which completes the workup.
+        /// </summary>
+        private void SaveTests(object sender, EventArgs e)
+        {
+            if (GuiMessenger.ShowMessageBox(StrRes.ConfMsg.Common.OKToSave("serologic test")) != DialogResult.Yes)
+            {
+                return;
+            }
+
+            try
+            {
+                using (new WaitCursor())
+                {
+                    ArrayList specimenTests = new ArrayList();
+                    foreach (var specimenTest in SpecimenTests().Where(specimenTest => specimenTest.Test.Checked))
+                    {
+                        specimenTests.Add(NewTest(specimenTest.TestName, Guid.Empty, specimenTest.Pre, specimenTest.Post));
+                    }
+                    ArrayList unitTests = new ArrayList();
+                    for (int i = 0; cbXM.Checked && i < _implicatedTransfusionRecords.Count; i++)
+                    {
+                        unitTests.Add(NewTest("XM", ((BloodUnit)_implicatedTransfusionRecords[i]).BloodUnitGuid, (ComboBox)pnlPreXM.Controls[i], (ComboBox)pnlPostXM.Controls[i]));
+                    }
+                    Guid cannedComment = cmbTestComment.SelectedIndex > -1 ? (Guid)_testComments.Rows[cmbTestComment.SelectedIndex]["CannedCommentGuid"] : Guid.Empty;
+                    ArrayList testComments = new ArrayList { GetTransfusionComment("TS", cannedComment, txtTestDetails.Text) };
+
+                    if (!_patientTransfusionReaction.SaveSerologicTests(specimenTests, unitTests, testComments, _orderedTest, null, _alWorkloadProcessIds))
+                    {
+                        GuiMessenger.ShowMessageBox(StrRes.SysErrMsg.Common.DataNotSaved("serologic tests"));
+                        return;
+                    }
+
+                    LoadInitialObjects();
+                    if (LockController.LockingConflict) return;
+
+                    PopulateSerologicTestsTab();
+                    IsDirty = false;
+                }
+            }
+            catch (RowVersionException)
+            {
+                ShowRowVersionViolation();
+            }
+        }
+
+        /// <summary>
+        /// Prints the completed workup (report TransfusionReactionWorkup): the patient and specimen, the implicated units,
+        /// the symptoms and the serologic tests.
+        /// </summary>
+        private void btnFinalizePrint_Click(object sender, EventArgs e)
+        {
+            using (VbecsReportViewer viewer = new VbecsReportViewer())
+            {
+                Assembly reports = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports.dll"));
+                viewer.LocalReport.LoadReportDefinition(reports.GetManifestResourceStream("veldania.med.vbecs.reports.TransfusionReactionWorkup.TransfusionReactionWorkup.rdlc"));
+                viewer.LocalReport.DataSources.Add(new ReportDataSource { Name = "ReportHeaderDataSet", Value = VbecsReport.GetReportHeader(ThisUser.UserName).Tables[0] });
+                DataSet workup = _patientTransfusionReaction.GetWorkupReport();
+                string[] dataSets = { "WorkupDataSet", "UnitsDataSet", "SymptomsDataSet", "TestsDataSet", "CommentsDataSet" };
+                for (int i = 0; i < dataSets.Length; i++)
+                {
+                    viewer.LocalReport.DataSources.Add(new ReportDataSource { Name = dataSets[i], Value = workup.Tables[i] });
+                }
+                viewer.RefreshReport();
+                viewer.PrintDialog();
+            }
         }
 
         /// <summary>
