@@ -118,6 +118,8 @@ insert into bloodtesttypemapping (bloodtestpanelname, bloodtestname, orderablete
   ('DAT', 'DATPoly', 3, 9, null), ('DAT', 'DATInterp', 3, 10, null),
   ('AntigenTyping', 'AntiK', 4, 11, null), ('AntigenTyping', 'AntiE', 5, 13, null),
   ('XMANY', 'AntiD1', 6, 3, null), ('XMANY', 'AntiD2', 6, 3, null), ('XMANY', 'AntiD', 6, 3, null),
+  ('XMMF1ABO', 'AntiD1', 6, 3, null), ('XMMF1ABO', 'AntiD2', 6, 3, null), ('XMMF1ABO', 'AntiD', 6, 3, null),
+  ('XMMF1ABO', 'AntiA', 6, 1, null), ('XMMF1ABO', 'AntiB', 6, 2, null),
   ('BldUnitAbo1', 'AntiA', null, 1, null), ('BldUnitAbo1', 'AntiB', null, 2, null), ('BldUnitAbo1', 'ABOInterp', null, 4, null),
   ('BldUnitAntiD', 'AntiD', null, 3, null), ('BldUnitAntiD', 'RhInterp', null, 5, null),
   ('Bld2ndAntibody', 'AntiK', null, 11, 12), ('Bld2ndAntibody', 'AntiE', null, 13, 14),

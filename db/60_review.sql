@@ -105,10 +105,16 @@ language sql as $$
   order by u.testdate, u.pendingbloodunittestid
 $$;
 
--- The units of the division that carry this eye-readable id (one per product code).
-create function getreviewbloodunits(eyereadableunitid varchar, divisioncode varchar)
+-- The units of the division that carry this eye-readable id (one per product code); with a specimen uid, only those
+-- assigned to an order of that specimen (orderedunit, through its ordered test or ordered component).
+create function getreviewbloodunits(eyereadableunitid varchar, divisioncode varchar, specimenuid varchar = null)
 returns setof reviewbloodunit language sql as $$
-  select * from reviewbloodunit b where b."EyeReadableUnitId" = $1 and b.divisioncode = $2 order by b."ProductCode"
+  select * from reviewbloodunit b where b."EyeReadableUnitId" = $1 and b.divisioncode = $2
+    and ($3 is null or exists (select 1 from orderedunit u left join orderedtest t on t.orderedtestguid = u.orderedtestguid
+      left join orderedcomponent c on c.orderedcomponentguid = u.orderedcomponentguid
+      join patientspecimen s on s.patientspecimenguid = coalesce(t.patientspecimenguid, c.patientspecimenguid)
+      where u.bloodunitguid = b."BloodUnitGuid" and s.specimenuid = $3 and s.divisioncode = $2))
+  order by b."ProductCode"
 $$;
 
 create function getworkloadprocesses(divisioncode varchar)

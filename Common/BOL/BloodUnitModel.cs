@@ -33,11 +33,13 @@ namespace renrelio.vbecs.BOL
         }
 
         /// <summary>
-        /// The units of the division carrying this eye-readable id, one per product code.
+        /// The units of the division carrying this eye-readable id, one per product code; with a specimen uid, only
+        /// those assigned to an order of that specimen.
         /// </summary>
-        public static IList<BloodUnitModel> GetBloodUnitsByUnitId(string eyeReadableUnitId, string divisionCode)
+        public static IList<BloodUnitModel> GetBloodUnitsByUnitId(string eyeReadableUnitId, string divisionCode, string specimenUid = null)
         {
-            DataTable table = StoredProcedure.GetDataTable("getreviewbloodunits", new[] { new SqlParameter("@eyereadableunitid", eyeReadableUnitId), new SqlParameter("@divisioncode", divisionCode) });
+            DataTable table = StoredProcedure.GetDataTable("getreviewbloodunits", new[] { new SqlParameter("@eyereadableunitid", eyeReadableUnitId), new SqlParameter("@divisioncode", divisionCode),
+                new SqlParameter("@specimenuid", (object)specimenUid) });
             return table.Rows.Cast<DataRow>().Select(r => new BloodUnitModel(r)).ToList();
         }
 

@@ -132,16 +132,19 @@ namespace vbecs.Tests
 			Assert.Equal(new[] { "P -", "P " + _user }, TaskStatuses());
 		}
 
-		[Fact]
-		public void AntiDPairIsCombinedOnlyWhenBothAgree()
+		[Theory]
+		[InlineData("XMANY", "")]
+		[InlineData("XMMF1ABO", "1 4 ,2 0 ,")]
+		public void AntiDPairIsCombinedOnlyWhenBothAgree(string panel, string aboRows)
 		{
 			string uid = _division + "S";
 			Specimen(uid, 6);
+			string abo = aboRows == "" ? "" : Obx("AntiA", "4") + Obx("AntiB", "0");
 
-			Assert.Equal("Refused:\nNot supported AntiD1 test result 3 is not equal to AntiD2 test result ID: 0 on Test: XMANY For Blood Test AntiD2.",
-				Send("", uid, "XMANY", Obx("AntiD1", "3"), Obx("AntiD2", "0")));
-			Assert.Equal("Accepted", Send("", uid, "XMANY", Obx("AntiD1", "3"), Obx("AntiD2", "2")));
-			Assert.Equal(new[] { "3 3 " + _user }, SpecimenRows());
+			Assert.Equal("Refused:\nNot supported AntiD1 test result 3 is not equal to AntiD2 test result ID: 0 on Test: " + panel + " For Blood Test AntiD2.",
+				Send("", uid, panel, abo, Obx("AntiD1", "3"), Obx("AntiD2", "0")));
+			Assert.Equal("Accepted", Send("", uid, panel, abo, Obx("AntiD1", "3"), Obx("AntiD2", "2")));
+			Assert.Equal((aboRows + "3 3 ").Split(',').Select(row => row + _user), SpecimenRows());
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
+using System.Windows.Forms;
 using Npgsql;
 using renrelio.vbecs.BOL;
 using renrelio.vbecs.Common;
@@ -15,10 +16,16 @@ namespace vbecs.Tests
     /// The database half of the automated-testing review screens (part 004), on rows laid out as the HL7
     /// interface writes them (status PendingVerification), in a division of the test's own.
     /// </summary>
+    [Collection("LogonUser")]
     public class ReviewTests : IDisposable
     {
         private readonly string _division = "R" + Guid.NewGuid().ToString("N").Substring(0, 7);
         private readonly List<Guid> _patients = new List<Guid>();
+
+        public ReviewTests()
+        {
+            LogonUser.LogonUserName = LogonUser.LogonUserDivisionCode = _division;
+        }
 
         private static object Sql(string sql, params object[] values)
         {
@@ -70,7 +77,7 @@ namespace vbecs.Tests
         public void Dispose()
         {
             Sql("delete from reviewexception where pendingtestid in (select pendingbloodunittestid from pendingbloodunittest where divisioncode = @p0) and bloodunittest", _division);
-            foreach (string table in new[] { "pendingspecimentest", "pendingbloodunittest", "patientspecimen", "orderedtest", "bloodunit", "workloadprocess", "workloadevent" })
+            foreach (string table in new[] { "pendingspecimentest", "pendingbloodunittest", "patientspecimen", "orderedtest", "orderedcomponent", "orderedunit", "bloodunit", "workloadprocess", "workloadevent", "vbecsuser" })
                 Sql("delete from " + table + " where divisioncode in (@p0, 'OTHER' || @p0)", _division);
             Sql("delete from patientlocation where patientguid = any(@p0)", _patients.ToArray());
             Sql("delete from patient where patientguid = any(@p0)", _patients.ToArray());
@@ -169,6 +176,40 @@ namespace vbecs.Tests
 
             PendingSpecimenTest.AcceptTests(_division, tests);
             Assert.Empty(PendingSpecimenTest.GetPatientsWithPendingSpecimenTests(_division, PendingTestStatus.New));
+        }
+
+        [Fact]
+        public void TypeAndScreenFromTheInstrumentIsAcceptedOnTheTasTab()
+        {
+            Guid specimen = Specimen("S8", "Eta");
+            OrderedTest(specimen, 6);
+            Sql("insert into vbecsuser (vbecsuserid, username, divisioncode) values (@p0, 'tech', @p0)", _division);
+            Assert.Equal("Accepted", vbecs.Examples.Hl7Example.Reply(string.Format("MSH|^~\\&|ECHO|LAB|VBECS|{0}|20261213120000||ORU^R01|1|P|2.5\rOBR|1||S8|XMANY\r"
+                + "OBX|1|ST|AntiD1||3||||||F|||20261213115500||{0}\rOBX|2|ST|AntiD2||3||||||F|||20261213115500||{0}\r", _division)));
+            var tests = PendingSpecimenTest.GetPendingSpecimenTests(specimen, _division, PendingTestStatus.New);
+            using (VbecsBaseForm form = new VbecsBaseForm())
+            using (Timer yes = new Timer { Interval = 100, Enabled = true })
+            {
+                PatientABORhViewModel tab = new PatientABORhViewModel(null, "S8", form, SpecimenTabsViewModel.Items(tests, SpecimenTabsViewModel.TypeAndScreenPanelNames));
+                tab.PendingSpecimenList.Single().IsSelected = true;
+                yes.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList().ForEach(f => f.DialogResult = DialogResult.Yes);
+                tab.AcceptCommand.Execute();
+            }
+            Assert.Empty(PendingSpecimenTest.GetPatientsWithPendingSpecimenTests(_division, PendingTestStatus.New));
+        }
+
+        [Fact]
+        public void CrossmatchProductCodesAreTheUnitsAssignedToTheSpecimen()
+        {
+            Guid specimen = Specimen("S9", "Theta"), component = Guid.NewGuid();
+            Sql("insert into orderedcomponent (orderedcomponentguid, patientspecimenguid, divisioncode) values (@p0, @p1, @p2)", component, specimen, _division);
+            string assign = "insert into orderedunit (orderedunitguid, bloodunitguid, orderedtestguid, orderedcomponentguid, divisioncode) values (@p0, @p1, @p2, @p3, @p4)";
+            Sql(assign, Guid.NewGuid(), Unit("W8", "E0081", "O Pos"), OrderedTest(specimen, 9), null, _division);
+            Sql(assign, Guid.NewGuid(), Unit("W8", "E0082", "O Pos"), null, component, _division);
+            Sql(assign, Guid.NewGuid(), Unit("W8", "E0083", "O Pos"), OrderedTest(Specimen("S10", "Iota"), 9), null, _division);
+
+            Assert.Equal(new[] { "E0081", "E0082" }, new BloodUnitProductCodeViewModel("W8", "S9", null, null).BloodUnitList.Select(x => x.ProductCode));
+            Assert.Equal(3, new BloodUnitProductCodeViewModel("W8", null, null).BloodUnitList.Count);
         }
 
         [Fact]

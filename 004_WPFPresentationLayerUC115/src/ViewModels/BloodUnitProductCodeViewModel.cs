@@ -9,7 +9,7 @@ namespace WPF.PresentationLayer.UC115.ViewModels
 {
     /// <summary>
     /// The dialog choosing which unit (product code) a result's unit id means, among the division's units
-    /// carrying that id. OK closes it with the chosen unit.
+    /// carrying that id (for a crossmatch, those assigned to the specimen's orders). OK closes it with the chosen unit.
     /// </summary>
     public class BloodUnitProductCodeViewModel : ViewModelBase
     {
@@ -26,7 +26,7 @@ namespace WPF.PresentationLayer.UC115.ViewModels
             BloodUnitId = bloodUnitId;
             SpecimenUid = specimenUid;
             FormText = "VBECS - Select Product Code";
-            BloodUnitList = BloodUnitModel.GetBloodUnitsByUnitId(bloodUnitId, LogonUser.LogonUserDivisionCode).ToObservableCollection();
+            BloodUnitList = BloodUnitModel.GetBloodUnitsByUnitId(bloodUnitId, LogonUser.LogonUserDivisionCode, specimenUid).ToObservableCollection();
             SelectedBloodUnit = BloodUnitList.FirstOrDefault(x => x.Equals(currentBloodUnit));
             OKCommand = new DelegateCommand(() => form.DialogResult = DialogResult.OK);
             CancelCommand = new DelegateCommand(() => form.DialogResult = DialogResult.Cancel);

@@ -41,14 +41,20 @@ namespace WPF.PresentationLayer.UC115.ViewModels
             PatientABSViewModel = new PatientABSViewModel(patient, specimenUid, form, Items(tests, "ABS"));
             PatientDATViewModel = new PatientDATViewModel(patient, specimenUid, form, Items(tests, "DAT"));
             PatientAntigenTypingViewModel = new PatientAntigenTypingViewModel(patient, specimenUid, form, Items(tests, "AntigenTyping"));
+            PatientTASViewModel = new PatientABORhViewModel(patient, specimenUid, form, Items(tests, TypeAndScreenPanelNames));
             PatientXMatchViewModel = new PatientXMatchViewModel(patient, specimenUid, form, tests.OfType<PendingSpecimenXMatchModel>().Select(x => new SpecimenXMatchItemViewModel(x)).ToList());
             Messenger.Default.Register<PendingTestReviewedEvent>(this, OnPendingTestReviewedEvent);
             form.FormClosed += (sender, e) => Messenger.Default.Unregister(this);
         }
 
-        private static List<SpecimenItemViewModel> Items(IEnumerable<IPendingSpecimenTestModel> tests, string bloodTestPanelName)
+        /// <summary>
+        /// The panels of the type-and-screen (TAS) tab: ABO/Rh typings, reviewed as on the ABO/Rh tab.
+        /// </summary>
+        public static readonly string[] TypeAndScreenPanelNames = { "XMANY", "XMMF1ABO" };
+
+        public static List<SpecimenItemViewModel> Items(IEnumerable<IPendingSpecimenTestModel> tests, params string[] bloodTestPanelNames)
         {
-            return tests.OfType<PendingSpecimenTestModel>().Where(x => x.BloodTestPanelName == bloodTestPanelName).Select(x => new SpecimenItemViewModel(x)).ToList();
+            return tests.OfType<PendingSpecimenTestModel>().Where(x => bloodTestPanelNames.Contains(x.BloodTestPanelName)).Select(x => new SpecimenItemViewModel(x)).ToList();
         }
 
         public Guid PatientSpecimenGuid { get; private set; }
@@ -58,6 +64,7 @@ namespace WPF.PresentationLayer.UC115.ViewModels
         public PatientDATViewModel PatientDATViewModel { get; private set; }
         public PatientAntigenTypingViewModel PatientAntigenTypingViewModel { get; private set; }
         public PatientXMatchViewModel PatientXMatchViewModel { get; private set; }
+        public PatientABORhViewModel PatientTASViewModel { get; private set; }
 
         /// <summary>
         /// The tab shown; F1 opens its help topic.
@@ -75,7 +82,7 @@ namespace WPF.PresentationLayer.UC115.ViewModels
         private void OnPendingTestReviewedEvent(PendingTestReviewedEvent payload)
         {
             if (!PatientABORhViewModel.PendingSpecimenList.Any() && !PatientABSViewModel.PendingSpecimenList.Any() && !PatientDATViewModel.PendingSpecimenList.Any()
-                && !PatientAntigenTypingViewModel.PendingSpecimenList.Any() && !PatientXMatchViewModel.PendingSpecimenList.Any())
+                && !PatientAntigenTypingViewModel.PendingSpecimenList.Any() && !PatientXMatchViewModel.PendingSpecimenList.Any() && !PatientTASViewModel.PendingSpecimenList.Any())
             {
                 VbecsBaseForm.Close();
             }
