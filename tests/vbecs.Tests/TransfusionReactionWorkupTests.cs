@@ -98,8 +98,8 @@ namespace vbecs.Tests
             return ((ToolTip)typeof(VbecsButton).GetField("_toolTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(vbecsButton)).GetToolTip(vbecsButton);
         }
 
-        /// <summary>Clicks the button, answering each message box Yes and keeping its text.</summary>
-        private void Click(string button)
+        /// <summary>Clicks the button, answering each message box (Yes unless told otherwise) and keeping its text.</summary>
+        private void Click(string button, DialogResult answer = DialogResult.Yes)
         {
             Timer answerer = new Timer { Interval = 100 };
             answerer.Tick += (sender, e) =>
@@ -107,11 +107,11 @@ namespace vbecs.Tests
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != _form && f.Visible).ToList())
                 {
                     _messages.Add(string.Join("|", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Select(f => f.GetValue(box)).OfType<string>()));
-                    box.DialogResult = DialogResult.Yes;
+                    box.DialogResult = answer;
                 }
             };
             answerer.Start();
-            Get<VbecsButton>(button).PerformClick();
+            Get<Button>(button).PerformClick();
             answerer.Dispose();
             Application.DoEvents();
         }
@@ -347,6 +347,26 @@ namespace vbecs.Tests
             Assert.Equal(1, (int)Sql("select partialsaveid from patienttransfusionreaction where patienttransfusionreactionguid = @r"));
             Assert.True(new[] { "btnUnitsOK", "btnSpecimenOK", "btnSymptomsOK", "btnTestsOK" }.All(b => Get<VbecsButton>(b).RowVersionException));
             Assert.Equal(SysErrMsg.Common.DataWasNotSavedBecauseOfRowversionViolation().ResString, ToolTip("btnUnitsOK"));
+        }
+
+        [Fact]
+        public void Closing_AnUnsavedStepAsks_NoKeepsTheForm_YesCloses_ASavedStepClosesWithoutAsking()
+        {
+            Workup(PatientTransfusionPartialSaveId.SpecimenSaved);
+            Open();
+            Get<RadioButton>("rdoNoImplicatedUnitsIdentified").Checked = true;
+            Click("btnClose", DialogResult.No);
+            Assert.True(_form.Visible);
+            Click("btnUnitsOK");
+            Click("btnClose");
+            Assert.True(_form.IsDisposed);
+
+            Open();
+            Get<RadioButton>("rdoNoSymptomsIdentified").Checked = true;
+            Click("btnClose");
+            Assert.True(_form.IsDisposed);
+            string closeWithoutSaving = ConfMsg.Common.CloseWithoutSaving().ResString;
+            Assert.Equal(new[] { closeWithoutSaving, ConfMsg.Common.OKToSave("implicated unit").ResString, closeWithoutSaving }, _messages);
         }
     }
 }

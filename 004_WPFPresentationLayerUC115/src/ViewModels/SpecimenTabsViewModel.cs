@@ -72,6 +72,15 @@ namespace WPF.PresentationLayer.UC115.ViewModels
             }
         }
 
+        /// <summary>
+        /// True while any tab holds unsaved edits.
+        /// </summary>
+        public bool IsDirty()
+        {
+            return new SpecimenTabViewModel[] { PatientABORhViewModel, PatientABSViewModel, PatientDATViewModel, PatientAntigenTypingViewModel, PatientXMatchViewModel }
+                .Any(tab => tab != null && tab.IsDirty());
+        }
+
         private void OnPendingTestReviewedEvent(PendingTestReviewedEvent payload)
         {
             if (!PatientABORhViewModel.PendingSpecimenList.Any() && !PatientABSViewModel.PendingSpecimenList.Any() && !PatientDATViewModel.PendingSpecimenList.Any()

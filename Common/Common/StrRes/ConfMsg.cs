@@ -15,6 +15,11 @@ namespace renrelio.vbecs.Common.StrRes
             {
                 return SR.GetItem(_resourceManager, "Common_OKToSave", what);
             }
+
+            public static StringResourceItem CloseWithoutSaving()
+            {
+                return SR.GetItem(_resourceManager, "Common_CloseWithoutSaving");
+            }
         }
 
         public static class UC115

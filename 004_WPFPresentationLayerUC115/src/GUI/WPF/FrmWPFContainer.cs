@@ -41,5 +41,16 @@ namespace renrelio.vbecs.GUI.WPF
             PendingTestViewModelBase tab = viewModel as PendingTestViewModelBase;
             if (tab != null && tab.HelpFileTopic != null) SetThisHelpFile(this, tab.HelpFileTopic);
         }
+
+        /// <summary>
+        /// The hosted view model's unsaved edits, where it tells them (IsDirty()), are the form's before it closes.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            object viewModel = WPFUserControl?.DataContext;
+            if (viewModel is BloodUnitTabViewModel units) IsDirty = units.IsDirty();
+            if (viewModel is SpecimenTabsViewModel specimens) IsDirty = specimens.IsDirty();
+            base.OnFormClosing(e);
+        }
     }
 }

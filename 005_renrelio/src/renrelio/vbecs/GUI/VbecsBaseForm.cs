@@ -107,6 +107,34 @@ namespace renrelio.vbecs.GUI
             LockController.ReleaseLocks(recordGuids);
         }
 
+        private bool _closeBoxClicked;
+
+        /// <summary>
+        /// Notes the window's close box (WM_SYSCOMMAND with SC_CLOSE): a close by the user's hand.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == 0x0112 && ((int)m.WParam & 0xFFF0) == 0xF060) _closeBoxClicked = true;
+            base.WndProc(ref m);
+        }
+
+        /// <summary>
+        /// Unsaved changes (IsDirty) are asked about when the user closes the form: by the close box, or by its
+        /// Cancel button (Close, Esc), which sets DialogResult Cancel. Any answer but Yes keeps the form open.
+        /// A close by the program itself asks nothing.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            bool byUser = _closeBoxClicked || DialogResult == DialogResult.Cancel;
+            _closeBoxClicked = false;
+            if (byUser && !e.Cancel && IsDirty && GuiMessenger.ShowMessageBox(this, ConfMsg.Common.CloseWithoutSaving()) != DialogResult.Yes)
+            {
+                e.Cancel = true;
+                DialogResult = DialogResult.None;
+            }
+            base.OnFormClosing(e);
+        }
+
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             LockController.ReleaseAllLocks();
