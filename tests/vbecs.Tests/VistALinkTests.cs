@@ -5,9 +5,11 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using renrelio.vbecs.DAL.VistALink.Client;
 using renrelio.vbecs.DAL.VistALink.OpenLibrary;
 using renrelio.vbecs.DAL.VistALink.OpenLibrary.Messages;
+using renrelio.vbecs.GUI;
 using renrelio.VBECS.Communication.Clients;
 using renrelio.VBECS.Communication.Protocols;
 using renrelio.VBECS.Communication.Utils;
@@ -21,8 +23,10 @@ namespace vbecs.Tests
 {
     /// <summary>
     /// The VistALink client against the stand-in listener on loopback (users of its vista-data.xml).
-    /// One class, so the ports and the process-wide local user are never shared between tests at once.
+    /// One class, in the forms' collection, so the ports, the process-wide local user and the open forms are never shared
+    /// between tests at once.
     /// </summary>
+    [Collection("LogonUser")]
     public class VistALinkTests : IDisposable
     {
         private const int Port = 18031;
@@ -181,6 +185,33 @@ namespace vbecs.Tests
                 broker.Close();
                 connect(broker, _endPoint, true);
                 Assert.Equal(1, broker.CodeRequests);
+            }
+        }
+
+        [Fact]
+        public void Interactive_ChangeVerifyCodeChecked_ChangesItThroughTheChangeDialog_AndCachesTheNewCode()
+        {
+            local_user("10001", "589");
+            var answerer = new System.Windows.Forms.Timer { Interval = 100 };
+            answerer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.DialogResult == DialogResult.None).ToList())
+                {
+                    TextBox[] fields = box.Controls.OfType<TextBox>().ToArray();
+                    string[] codes = fields.Length == 2 ? new[] { "BBTECH1", "BLOOD1" } : new[] { "BLOOD1", "FRESH11", "FRESH11" };
+                    for (int i = 0; i < fields.Length; i++) fields[i].Text = codes[i];
+                    foreach (CheckBox change in box.Controls.OfType<CheckBox>()) change.Checked = true;
+                    box.DialogResult = DialogResult.OK;
+                }
+            };
+            answerer.Start();
+            using (var broker = new RpcBrokerInteractive())
+            {
+                try { connect(broker, _endPoint, true); }
+                finally { answerer.Dispose(); }
+                var cached = (RpcBrokerAccessVerify.AccessVerifyContainer)typeof(RpcBrokerAccessVerify)
+                    .GetField("CachedAccessVerifyCode", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(broker);
+                Assert.Equal(new object[] { "BBTECH1", "FRESH11", false }, new object[] { cached.AccessCode, cached.VerifyCode, cached.RequestVerifyCodeChangeFlag });
             }
         }
 

@@ -11,8 +11,9 @@ namespace renrelio.vbecs.GUI
     {
         private readonly TextBox[] _fields;
         private readonly ListBox _choices;
+        private readonly CheckBox _check;
 
-        private DlgVistALinkPrompt(string title, string text, string[] fieldLabels, string[] choices)
+        private DlgVistALinkPrompt(string title, string text, string[] fieldLabels, string[] choices, string checkLabel = null)
         {
             Text = "VistALink - " + title;
             FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -26,6 +27,11 @@ namespace renrelio.vbecs.GUI
                 y += 28;
                 return field;
             }).ToArray();
+            if (checkLabel != null)
+            {
+                Controls.Add(_check = new CheckBox { Location = new Point(172, y), AutoSize = true, Text = checkLabel });
+                y += 28;
+            }
             if (choices != null)
             {
                 _choices = new ListBox { Location = new Point(12, y), Size = new Size(320, 80) };
@@ -47,8 +53,20 @@ namespace renrelio.vbecs.GUI
         /// </summary>
         public static string[] Ask(string title, string text, params string[] fieldLabels)
         {
-            using (DlgVistALinkPrompt dialog = new DlgVistALinkPrompt(title, text, fieldLabels, null))
-                return dialog.ShowDialog() == DialogResult.OK ? dialog._fields.Select(f => f.Text).ToArray() : null;
+            return Ask(title, text, null, out _, fieldLabels);
+        }
+
+        /// <summary>
+        /// As Ask, with a check box of that label under the fields; isChecked tells whether the user checked it.
+        /// </summary>
+        public static string[] Ask(string title, string text, string checkLabel, out bool isChecked, params string[] fieldLabels)
+        {
+            using (DlgVistALinkPrompt dialog = new DlgVistALinkPrompt(title, text, fieldLabels, null, checkLabel))
+            {
+                string[] codes = dialog.ShowDialog() == DialogResult.OK ? dialog._fields.Select(f => f.Text).ToArray() : null;
+                isChecked = dialog._check?.Checked == true;
+                return codes;
+            }
         }
 
         /// <summary>

@@ -28,8 +28,8 @@ namespace renrelio.vbecs.GUI
 
         protected override AccessVerifyContainer get_access_verify_codes(RemoteServerSetupAndIntroInfo remoteServerInfo, IVbecsEndPoint endPoint)
         {
-            string[] codes = DlgVistALinkPrompt.Ask(remoteServerInfo.ServerName, remoteServerInfo.IntroText, "Access code", "Verify code");
-            return codes == null ? null : new AccessVerifyContainer { AccessCode = codes[0], VerifyCode = codes[1] };
+            string[] codes = DlgVistALinkPrompt.Ask(remoteServerInfo.ServerName, remoteServerInfo.IntroText, "Change verify code", out bool changeVerifyCode, "Access code", "Verify code");
+            return codes == null ? null : new AccessVerifyContainer { AccessCode = codes[0], VerifyCode = codes[1], RequestVerifyCodeChangeFlag = changeVerifyCode };
         }
 
         protected override ChangeAccessVerifyContainer change_access_verify_codes(RemoteServerSetupAndIntroInfo remoteServerInfo, IVbecsEndPoint endPoint)
