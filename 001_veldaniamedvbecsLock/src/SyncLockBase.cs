@@ -82,6 +82,7 @@ namespace veldania.med.vbecs.Lock
             }
             catch (TimeoutException te) 
             {
+                aMutex.Dispose();
                 // The timeout is wrapped with a localized message; the original exception is kept
                 // as the inner exception.
                 throw new BaseApplicationException(SysErrMsg.Common.TimedOutWhileWaitingForGlobalSyncLock().ResString, te);

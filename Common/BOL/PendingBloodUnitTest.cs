@@ -26,12 +26,12 @@ namespace renrelio.vbecs.BOL
         }
 
         /// <summary>
-        /// Accepts the results against their units; addNoWorkLoadMessage comes back true when an accepted test
-        /// counts workload (the caller tells the user when none does).
+        /// Accepts the results against their units; addNoWorkLoadMessage comes back true when no accepted test
+        /// counts workload (the caller then tells the user).
         /// </summary>
         public static void AcceptTests(string divisionCode, IEnumerable<IPendingBloodUnitTestModel> tests, ref bool addNoWorkLoadMessage)
         {
-            addNoWorkLoadMessage = PendingTestModel.Review(divisionCode, tests.Cast<PendingTestModel>(), PendingTestStatus.Accepted);
+            addNoWorkLoadMessage = !PendingTestModel.Review(divisionCode, tests.Cast<PendingTestModel>(), PendingTestStatus.Accepted);
         }
 
         public static void RejectTests(IEnumerable<IPendingBloodUnitTestModel> tests)

@@ -123,10 +123,10 @@ namespace vbecs.Tests
             Assert.Equal(TestValidationStatus.ExceptionOverride, test.TestValidation.TestValidationStatus);
             test.TestValidation.ExceptionForDisplayList[0].OverrideMessage = "relabelled";
             test.ReviewComment = "checked";
-            bool workloadDefined = false;
-            PendingBloodUnitTest.AcceptTests(_division, new[] { test }, ref workloadDefined);
+            bool addNoWorkLoadMessage = true;
+            PendingBloodUnitTest.AcceptTests(_division, new[] { test }, ref addNoWorkLoadMessage);
 
-            Assert.True(workloadDefined);
+            Assert.False(addNoWorkLoadMessage);
             Assert.Equal(chosen, Sql("select bloodunitguid from pendingbloodunittest where pendingbloodunittestid = @p0 and pendingteststatusid = 3 and reviewcomment = 'checked'", row));
             Assert.Equal("relabelled", Sql("select overridecomment from reviewexception where pendingtestid = @p0 and bloodunittest", row));
             Assert.Equal(1L, Sql("select count(*) from workloadevent where divisioncode = @p0", _division));
@@ -213,7 +213,7 @@ namespace vbecs.Tests
         }
 
         [Fact]
-        public void BloodUnitSearchFindsAUnitByTheProductCodeChosenForIt()
+        public void BloodUnitSearchFindsAUnitByTheProductCodeChosenForItAndAnAcceptWithoutWorkloadSaysSo()
         {
             Unit("W6", "E0006", "B Pos");
             Unit("W7", "E0007", "B Pos");
@@ -233,6 +233,16 @@ namespace vbecs.Tests
                 tab.ClearCommand.Execute();
                 Assert.Equal(2, tab.PendingBloodUnitList.Count);
                 Assert.True(tab.IsDirty());
+
+                var shown = new HashSet<Form>();
+                items[0].IsSelected = true;
+                using (Timer yes = new Timer { Interval = 100, Enabled = true })
+                {
+                    yes.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != form).ToList().ForEach(f => { shown.Add(f); f.DialogResult = DialogResult.Yes; });
+                    tab.AcceptCommand.Execute();
+                }
+                Assert.Equal(2, shown.Count);
+                Assert.Single(tab.PendingBloodUnitList);
             }
         }
     }

@@ -71,20 +71,23 @@ namespace VBECS.Services.Common.Timing
                 {
                     _tokenSource.Cancel();
 
-                    if (_task != null)
+                    // Read once: the fault continuation may set _task to null while it is waited on.
+                    Task task = _task;
+                    if (task != null)
                     {
                         try
                         {
-                            _task.Wait();
+                            task.Wait();
                         }
                         catch (AggregateException exceptions)
                         {
                             exceptions.Handle(e => e is OperationCanceledException);
                         }
 
-                        _task.Dispose();
+                        task.Dispose();
                         _task = null;
                     }
+                    _tokenSource.Dispose();
                 }
 
                 // Set even when disposing is false, so the finalizer and a later Stop do nothing

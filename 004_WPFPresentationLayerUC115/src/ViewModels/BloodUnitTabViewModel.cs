@@ -187,9 +187,9 @@ namespace WPF.PresentationLayer.UC115.ViewModels
                     bool addNoWorkLoadMessage = false;
                     PendingBloodUnitTest.AcceptTests(LogonUser.LogonUserDivisionCode, tests, ref addNoWorkLoadMessage);
 
-                    // The flag is passed by ref and set by AcceptTests; the workload message is
-                    // shown when it comes back false.
-                    if (!addNoWorkLoadMessage)
+                    // The flag is passed by ref and set by AcceptTests; the no-workload message is
+                    // shown when it comes back true.
+                    if (addNoWorkLoadMessage)
                     {
                         GuiMessenger.ShowMessageBox(InfoMsg.UC015.BR1502_NoWorkloadDefined());
                     }
