@@ -249,14 +249,27 @@ namespace renrelio.vbecs.DAL.VistALink.Client
         {
             // Repeated calls are harmless; after the first one the connection is null.
             if (_vlConnection == null) return;
-            // Logout is sent only while the socket is up; a dropped link is just closed.
-            if (_vlConnection.IsConnected)
-                _vlConnection.SendReceiveMessage(new SecurityLogoutRequestMessage());
-            _vlConnection.Close();
-            // Unhooked after Close, so subscribers still hear the closing state change.
-            _vlConnection.ConnectionStateChanged -= ConnectionStateChangedHandler;
-            _vlConnection = null;
-            _isLoggedOn = false;
+            // Logout is sent only while the socket is up; a dropped link is just closed, and so
+            // is a link whose logout failed.
+            try
+            {
+                if (_vlConnection.IsConnected)
+                    _vlConnection.SendReceiveMessage(new SecurityLogoutRequestMessage());
+            }
+            finally
+            {
+                try
+                {
+                    _vlConnection.Close();
+                }
+                finally
+                {
+                    // Unhooked after Close, so subscribers still hear the closing state change.
+                    _vlConnection.ConnectionStateChanged -= ConnectionStateChangedHandler;
+                    _vlConnection = null;
+                    _isLoggedOn = false;
+                }
+            }
         }
 
         /// <summary>

@@ -125,11 +125,9 @@ namespace renrelio.vbecs.DAL.VistALink.Client
             /// <summary>
             ///   Looks up a localized string similar to Premature write occured sending {0}.
             /// </summary>
-            public static string PrematureWriteOccured()
+            public static string PrematureWriteOccured(object arg0)
             {
-                // The resource text includes a {0} placeholder but no argument is passed, so
-                // formatting gives the fixed failure message.
-                return GetFormatString(_resourceManager.GetString("PrematureWriteOccured"));
+                return GetFormatString(_resourceManager.GetString("PrematureWriteOccured"), arg0);
             }
 
             /// <summary>
@@ -167,11 +165,9 @@ namespace renrelio.vbecs.DAL.VistALink.Client
             /// <summary>
             ///   Looks up a localized string similar to Premature read occured receiving client response for {0}.
             /// </summary>
-            public static string PrematureReadOccured()
+            public static string PrematureReadOccured(object arg0)
             {
-                // Same as PrematureWriteOccured: the placeholder has no argument, so the fixed
-                // failure message is returned.
-                return GetFormatString(_resourceManager.GetString("PrematureReadOccured"));
+                return GetFormatString(_resourceManager.GetString("PrematureReadOccured"), arg0);
             }
 
             /// <summary>

@@ -69,7 +69,8 @@ namespace renrelio.vbecs.DAL.VistALink.Client
                 _logger.Debug(string.Format("Start connect to VistA server: IP={0}, PORT={1}", ServerConnectionInfo.IPAddress,
                 ServerConnectionInfo.PortNumber));
                 // Subscribed before connecting, so a drop that happens during or right after the
-                // connect is still reported to listeners.
+                // connect is still reported to listeners; once only, however often Connect is called.
+                _messager.Disconnected -= client_on_disconnected;
                 _messager.Disconnected += client_on_disconnected;
                 _messager.Connect();
             }
@@ -77,12 +78,13 @@ namespace renrelio.vbecs.DAL.VistALink.Client
             {
                 _logger.Error("Can't connect to VistA server", ex);
                 // Socket and timeout failures become VistALinkNetworkErrorException, so callers
-                // can catch one network error type.
+                // can catch one network error type; any other failure is re-thrown as it is.
                 if (ex is SocketException || ex is TimeoutException)
                 {
                     _logger.Debug("SocketException and TimeoutException are wrapped to VistALinkNetworkErrorException and re-throwed");
                     throw new VistALinkNetworkErrorException(SR.Exceptions.GeneralNetworkError(), ex);
                 }
+                throw;
             }
 
             _logger.Debug("Successfully connected to VistA server");
@@ -184,11 +186,16 @@ namespace renrelio.vbecs.DAL.VistALink.Client
         {
             _logger.Debug(string.Format("Disconnects from VistA server {0} prior notification", notifyServer ? "with" : "without"));
             // The close request has to be sent while the link is still open, so it comes before
-            // the messager disconnects.
-            if (notifyServer)
-                notify_vista_about_disconnect();
-
-            _messager.Disconnect();
+            // the messager disconnects; the messager disconnects even when the request fails.
+            try
+            {
+                if (notifyServer)
+                    notify_vista_about_disconnect();
+            }
+            finally
+            {
+                _messager.Disconnect();
+            }
         }
 
         /// <summary>
@@ -257,14 +264,19 @@ namespace renrelio.vbecs.DAL.VistALink.Client
                 // The server is told about the close only on an explicit Dispose of a connected
                 // link. The finalizer path never sends a message, because other managed objects
                 // may already have been finalized.
-                if (disposing && _messager.CommunicationStatus == CommunicationStatus.Connected)
-                    Disconnect(true);
-                else
-                    Disconnect(false);
-
-                // Removed only after disconnecting, so the handler stays attached while the link
-                // is being closed.
-                _messager.Disconnected -= client_on_disconnected;
+                try
+                {
+                    if (disposing && _messager.CommunicationStatus == CommunicationStatus.Connected)
+                        Disconnect(true);
+                    else
+                        Disconnect(false);
+                }
+                finally
+                {
+                    // Removed only after disconnecting, so the handler stays attached while the link
+                    // is being closed.
+                    _messager.Disconnected -= client_on_disconnected;
+                }
             }
         }
         #endregion

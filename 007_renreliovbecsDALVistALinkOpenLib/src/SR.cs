@@ -447,9 +447,9 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             /// <summary>
             ///   Looks up a localized string similar to The expected response status of &quot;{0}&quot; on node &quot;{1}&quot; was not found.  The actual value found was &quot;{2}&quot;..
             /// </summary>
-            public static string SecSimpleResponseMessageWrongResponseStatus(object arg0, object arg1)
+            public static string SecSimpleResponseMessageWrongResponseStatus(object arg0, object arg1, object arg2)
             {
-                    return GetFormatString(_resourceManager.GetString("SecSimpleResponseMessageWrongResponseStatus"), arg0, arg1);
+                    return GetFormatString(_resourceManager.GetString("SecSimpleResponseMessageWrongResponseStatus"), arg0, arg1, arg2);
             }                                                                       
             
             /// <summary>
@@ -535,9 +535,9 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
             /// <summary>
             ///   Looks up a localized string similar to The {0} message has invalid xml body. Atleast three valid nodes must exist under: &quot;&lt;results&gt;&lt;security&gt;&quot; - {1},{2},{3}..
             /// </summary>
-            public static string SecGetUserDemoResponseMsg3ChildNodesAreRequired(object arg0, object arg1, object arg2)
+            public static string SecGetUserDemoResponseMsg3ChildNodesAreRequired(object arg0, object arg1, object arg2, object arg3)
             {
-                    return GetFormatString(_resourceManager.GetString("SecGetUserDemoResponseMsg3ChildNodesAreRequired"), arg0, arg1, arg2);
+                    return GetFormatString(_resourceManager.GetString("SecGetUserDemoResponseMsg3ChildNodesAreRequired"), arg0, arg1, arg2, arg3);
             }                                                                       
             
             /// <summary>

@@ -106,8 +106,8 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
         /// <returns>Return value indicating ordering of "this" and obj</returns>
         public int CompareTo(object obj)
         {
-            // Null compares as equal here.
-            if (obj == null) return 0;
+            // Any version number ranks after null.
+            if (obj == null) return 1;
 
             if (!(obj is VersionNumber))
                 throw new ArgumentException(SR.Exceptions.VersionNumberObjectToCompareIsOfWrongType(this, GetType().Name));

@@ -8,7 +8,7 @@ namespace renrelio.vbecs.DAL.VistALink.OpenLibrary
     /// are detected on the client side. Configuration exceptions are always fatal.
     /// </summary>
     [Serializable]
-    public class VistALinkConfigurationException : FlatMediumParseException
+    public class VistALinkConfigurationException : VistALinkException
     {
         /// <summary>
         /// Constructor

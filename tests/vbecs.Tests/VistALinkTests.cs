@@ -3,14 +3,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using renrelio.vbecs.DAL.VistALink.Client;
 using renrelio.vbecs.DAL.VistALink.OpenLibrary;
 using renrelio.vbecs.DAL.VistALink.OpenLibrary.Messages;
 using renrelio.vbecs.GUI;
 using renrelio.VBECS.Communication.Clients;
+using renrelio.VBECS.Communication.Common;
 using renrelio.VBECS.Communication.Protocols;
 using renrelio.VBECS.Communication.Utils;
 using VBECS.Shared.AppServices;
@@ -68,6 +71,22 @@ namespace vbecs.Tests
             {
                 Notices.Add(message);
             }
+        }
+
+        /// <summary>
+        /// A client whose Connect fails with an error that is neither a socket error nor a timeout.
+        /// </summary>
+        private sealed class RefusingClient : IClient, IMessager
+        {
+            public long Id => 0;
+            public CommunicationStatus CommunicationStatus => CommunicationStatus.Disconnected;
+            public DateTime LastReceivedTime => DateTime.Now;
+            public DateTime LastSentTime => DateTime.Now;
+            public event EventHandler Disconnected { add { } remove { } }
+            public event EventHandler<MessageEventArgs> MessageReceived { add { } remove { } }
+            public void Connect() => throw new IOException("Handshake failed.");
+            public void Disconnect() { }
+            public void Send(IMessage message) { }
         }
 
         private static StandInVistAServer start_server(int port)
@@ -278,6 +297,32 @@ namespace vbecs.Tests
         }
 
         [Fact]
+        public void ClientConnection_FailedConnectThrows_AndFailedCloseStillDropsTheLink()
+        {
+            var states = new List<bool>();
+            var refused = new VistALinkClientConnection(_endPoint, new RefusingClient());
+            refused.ConnectionStateChanged += (s, e) => states.Add(e.IsAvailable);
+            Assert.Throws<IOException>(() => refused.Connect());
+            Assert.Empty(states);
+
+            // A listener that answers every request, the close request too, with a heartbeat.
+            var listener = new TcpListener(IPAddress.Loopback, Port + 2);
+            listener.Start();
+            Task.Run(() =>
+            {
+                var protocol = new MessagesProtocolEot(null, null);
+                using (var stream = new NetworkStream(listener.AcceptSocket(), true))
+                    while (protocol.ReadMessage(stream) != null)
+                        protocol.WriteMessage(stream, new VistALinkHeartbeatResponseMessage(new Timeout(1000)));
+            });
+            var link = new VistALinkClientConnection(new ServerConnectionInfo(IPAddress.Loopback, Port + 2));
+            link.Connect();
+            Assert.Throws<VistALinkNetworkErrorException>(() => link.Dispose());
+            Assert.False(link.IsConnected);
+            listener.Stop();
+        }
+
+        [Fact]
         public void Timeout_ParsesWholeSeconds_AndRoundsHalfToEven()
         {
             Assert.Equal(30000, Timeout.ParseStringInSeconds("30").ToInt32Milliseconds());
@@ -345,6 +390,7 @@ namespace vbecs.Tests
             Assert.True(map(new SystemFaultMessage(new FaultInfo("System fault", "", FaultInfo.ErrorTypeFatal, "gone"))).IsFatal);
             Assert.False(map(new SystemFaultMessage(new FaultInfo("System fault", "", "", "other"))).IsFatal);
             Assert.Throws<XmlParseException>(() => factory.Create(new SystemFaultMessage(new FaultInfo("", "", "", "x")).GetText()));
+            Assert.Equal(typeof(VistALinkException), typeof(VistALinkConfigurationException).BaseType);
         }
     }
 }
