@@ -14,6 +14,10 @@ using VBECS.Services.Common.Timing;
 using VBECS.Shared.AppServices;
 using Xunit;
 
+// Under Mono, unloading an application domain (WithEndPointSetting) while a form test draws has corrupted the
+// native heap and hung the whole run, so test collections run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace vbecs.Tests
 {
     /// <summary>
